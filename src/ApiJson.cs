@@ -4,8 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Container for the client-side models of server replies, grouped by the API that returns them.
 /// </summary>
-public class ApiJson {
-    public class Response {
+namespace ApiJson {
+    namespace Response {
         /// <summary>
         /// Error reply carrying the server's numeric code and message; both keep their defaults (0
         /// and empty) when the keys are absent.
@@ -141,7 +141,7 @@ public class ApiJson {
         public string outlookString = string.Empty;
     }
 
-    public class GameApi {
+    namespace GameApi {
         /// <summary>
         /// Fields shared by every user-like reply (own user, friend, race player); the subclasses
         /// add their own keys on top.
@@ -799,7 +799,7 @@ public class ApiJson {
         }
     }
 
-    public class DatabaseApi {
+    namespace DatabaseApi {
 
         /// <summary>
         /// Server-supplied game settings.

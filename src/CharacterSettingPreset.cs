@@ -40,13 +40,11 @@ public class CharacterSettingPreset
     public int defaultLowerId { get; private set; }
     public bool isAvailable { get; private set; }
 
-    public void UpdateDataFromServer(DatabaseApi.CharacterData characterData)
+    public void UpdateDataFromServer(ApiJson.DatabaseApi.CharacterData characterData)
     {
         this.price = characterData.price;
-        // Upper and lower ids are assigned crosswise from the server data, so defaultUpperId
-        // receives the server's lower id and defaultLowerId the upper id.
-        this.defaultUpperId = characterData.defaultLowerId;
-        this.defaultLowerId = characterData.defaultUpperId;
+        this.defaultUpperId = characterData.defaultUpperId;
+        this.defaultLowerId = characterData.defaultLowerId;
         this.isAvailable = characterData.isAvailable;
     }
 

@@ -1,6 +1,5 @@
 using ApiJson.GameApi;
 using ApiJson.Response;
-using RaceItem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +9,7 @@ using UnityEngine;
 /// Nested data types shared across the client: account credentials, presets wrapped with translated
 /// text, match state, network packages and user profiles.
 /// </summary>
-public class Data
+namespace Data
 {
     #region AccountData
     /// <summary>

@@ -228,7 +228,7 @@ public class Fairy_View : DragView
 						});
 						break;
 				case FairyViewMode.VIEW:
-						fairyPlatformController.Refresh ();
+						fairyPlatformController.Refresh (null);
 						infoPanel.WalkOut (() => {
 								infoPanel.SetActive (false);
 								onComplete ();

@@ -464,7 +464,7 @@ public class Game : iMono
         /// The timeout value has no unit in the shown code.
         /// </summary>
         public const int HTTP_TIMEOUT = 10;
-        public const string API_BASEURL = "http://203.0.113.11";
+        public static readonly string API_BASEURL = System.Environment.GetEnvironmentVariable("API_BASEURL") ?? "http://203.0.113.11";
 
 
         /* knock back and knock down */

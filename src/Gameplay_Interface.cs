@@ -90,9 +90,9 @@ public class Gameplay_Interface : UIComponent
         this.maskSprite.transform.localPosition = new Vector3(this.canvasWidth / 2, this.canvasHeight / -2, 0);
         this.positionPanel = Gameplay_Interface_PositionPanel.Create(this);
         this.itemSkillPanel = Gameplay_Interface_ItemSkillPanel.Create(
-            actionPanel: this,
-            onItemButtonClick: () => { this.itemButtonClicked(); },
-            onSkillButtonClick: () => { this.SkillButtonClicked(); }
+            gameplayInterface: this,
+            onItemButtonClicked: () => { this.itemButtonClicked(); },
+            onSkillButtonClicked: () => { this.SkillButtonClicked(); }
         );
         this.emotionPanel = Gameplay_Interface_EmotionPanel.Create(this.transform, (emotionId) => { this.emotionClicked(emotionId); });
         this.announcerPanel = Gameplay_Interface_AnnouncerPanel.Create(this);

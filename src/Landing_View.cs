@@ -1,11 +1,8 @@
 using UnityEngine;
-using UnityConstant;
 using Data;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Extensions = Data.Extensions;
-using Calculator = Data.Calculator;
 
 public class Landing_View : View
 {

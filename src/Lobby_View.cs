@@ -107,31 +107,31 @@ public class Lobby_View : DragView
         friendSelection_Panel = this.InstantiateAt<Lobby_FriendSelection_Panel>(friendSelectionPrefab, middleCenterJoint_T);
         friendSelection_Panel.Setup();
         friendSelection_Panel.Show(
-            onComplete: (List<Data.GameInvitation> invitations) =>
+            onSelected: (List<Data.GameInvitation> invitations) =>
             {
                 new API.Battle.Match(2,
                     onSuccess: () =>
                     {
                         teamCreateHandler = new TeamCreateHandler(invitations,
-                            onComplete: () =>
+                            onCreateRoomComplete: () =>
                             {
                                 // The handler is destroyed before the view switch so it does not
                                 // outlive the lobby.
                                 teamCreateHandler.Destroy();
                                 ViewController.SwitchView(ViewIndex.TEAMMATCH, "hostInvitations", invitations);
                             }, 
-                            onCancel: () => 
+                            onCreateRoomFail: () => 
                             {
                                 isBusy = false;
                             });
                     },
-                    onError: () =>
+                    onRejected: () =>
                     {
                         DialogSetting setting = new DialogSetting();
                         setting.SetTitle("@ui.match.service.down.title");
                         setting.SetSubTitle("@ui.match.service.down.description");
                         setting.AddButton("@button.ok",
-                            onTap: () =>
+                            action: () =>
                             {
                                 isBusy = false;
                             });
@@ -154,23 +154,23 @@ public class Lobby_View : DragView
             onSuccess: () =>
             {
                 teamJoinHandler = new TeamJoinHandler(gameInvitation, 
-                    onComplete: () =>
+                    onJoinedRoom: () =>
                     {
                         teamJoinHandler.Destroy();
                         ViewController.SwitchView(ViewIndex.TEAMMATCH, "clientInvitation", gameInvitation);
                     }, 
-                    onCancel: () => 
+                    onJoinFail: () => 
                     {
                         isBusy = false;
                     });
             },
-            onError: () =>
+            onRejected: () =>
             {
                 DialogSetting setting = new DialogSetting();
                 setting.SetTitle("@ui.match.service.down.title");
                 setting.SetSubTitle("@ui.match.service.down.description");
                 setting.AddButton("@button.ok",
-                    onTap: () =>
+                    action: () =>
                     {
                         isBusy = false;
                     });

@@ -1,7 +1,6 @@
 using System;
 using Data;
 using LitJson;
-using Shared;
 using UnityEngine;
 
 public class MatchingHandler : PhotonBase

@@ -92,7 +92,7 @@ public class Matching_NavigationPanel : UIComponent
                                 setting.SetTitle("@ui.matchMaking.timeout.title2");
                                 setting.SetSubTitle("@ui.matchMaking.timeout.description");
                                 setting.AddButton("@button.ok",
-                                    onTap: () =>
+                                    action: () =>
                                     {
                                         OnAfterCancelMatching();
                                     });
@@ -109,7 +109,7 @@ public class Matching_NavigationPanel : UIComponent
                                 setting.SetTitle("@ui.matchMaking.timeout.title2");
                                 setting.SetSubTitle("@ui.matchMaking.timeout.description");
                                 setting.AddButton("@button.ok",
-                                    onTap: () =>
+                                    action: () =>
                                     {
                                         OnAfterCancelMatching();
                                     });
@@ -121,13 +121,13 @@ public class Matching_NavigationPanel : UIComponent
                             }
                         });
                 },
-                onError: () =>
+                onRejected: () =>
                 {
                     DialogSetting setting = new DialogSetting();
                     setting.SetTitle("@ui.match.service.down.title");
                     setting.SetSubTitle("@ui.match.service.down.description");
                     setting.AddButton("@button.ok",
-                        onTap: () =>
+                        action: () =>
                         {
                             OnAfterCancelMatching();
                         });

@@ -38,7 +38,7 @@ public class OutlookTypeIcon : Button {
 		}
 	}
 
-	public void Setup(OutlookPosition position, bool isSelected, int drawOrder) {
+	public void Setup(OutlookPosition position, bool isSelected, int drawOrder = 0) {
 		this.position = position;
 		// The backing field is set directly so the setter's change check does not skip the first
 		// draw.

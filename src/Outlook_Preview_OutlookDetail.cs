@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
-using UnityConstant;
 using Data;
 
-using Extensions = Data.Extensions;
-using Calculator = Data.Calculator;
-using UI;
 
 /// <summary>
 /// Detail card for one outfit part: icon, name, level need, price or status, and a single action

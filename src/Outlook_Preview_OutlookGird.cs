@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using UnityConstant;
 using Data;
 
-using Extensions = Data.Extensions;
-using Calculator = Data.Calculator;
-using UI;
 
 /// <summary>
 /// Grid of outfit part icons for one body position, laid out in rows that fit the panel width.

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
-using UnityConstant;
 using Data;
 
-using Extensions = Data.Extensions;
-using Calculator = Data.Calculator;
-using UI;
 
 /// <summary>
 /// Title line above a grid, naming the current character and the body part.

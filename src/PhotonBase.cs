@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ApiJson;
 using Data;
-using DG.Tweening;
 using LitJson;
 using Newtonsoft.Json;
-using Shared;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using XPromoCrossPromoMessage;
 
 public class MultiplayController : Photon.MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Data;
-using DataStructure;
-using DataId;
 
 /// <summary>
 /// Hosts the 3D character preview for the social screen; Setup must run before Refresh, OnDrag or

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataStructure;
 
 public class Social_Search_InputPanel : UIComponent
 {

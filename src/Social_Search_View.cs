@@ -1,6 +1,4 @@
 using UnityEngine;
-using RaceClub.Social;
-using DataStructure;
 
 public class Social_Search_View : View
 {

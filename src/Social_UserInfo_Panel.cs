@@ -1,8 +1,5 @@
 using UnityEngine;
 using Data;
-using RaceClub;
-using RaceClub.Social;
-using DataId;
 
 /// <summary>
 /// Profile card for any user. Depending on the runtime friend data it shows Remove for a friend,

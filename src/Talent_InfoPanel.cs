@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtocolModel;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constants;
 
 /// <summary>
 /// Bottom bar of the team-match screen holding the home button and a status button only the host

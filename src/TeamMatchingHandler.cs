@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
-using GameLocalizedKey;
 using LitJson;
-using Shared;
 using UnityEngine;
-using InitializeCompoment;
 
 public class TeamMatchingHandler : PhotonBase
 {
@@ -19,6 +15,7 @@ public class TeamMatchingHandler : PhotonBase
     public enum Mode
     {
         WAIT_START,
+        CREATED = WAIT_START,
         WAIT_MATCH_RESPONSE
     }
     public Mode mode;

@@ -1,6 +1,7 @@
 using System;
 
 using API.Data;
+using AccountData = Data.AccountData;
 using ApiJson.Response;
 using HTTP;
 

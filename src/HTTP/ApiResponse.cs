@@ -1,5 +1,6 @@
 using System;
 
+using API.Data;
 using ApiJson.Response;
 
 namespace HTTP

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using API.Data;
+using AccountData = Data.AccountData;
 
 
 namespace HTTP
@@ -54,7 +54,7 @@ namespace HTTP
         {
             get
             {
-				return "http://203.0.113.10/api" + apiPath;
+				return Game.Config.API_BASEURL + "/api" + apiPath;
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Data;
 using System;
 using API;
-using SimpleJson;
 
 namespace API.Battle
 {
@@ -15,7 +14,7 @@ namespace API.Battle
 	{
 		private System.Action onSuccess;
 
-		public Finish(Friend[] rankedPlayers, System.Action onSuccess)
+		public Finish(global::Data.Friend[] rankedPlayers, System.Action onSuccess)
 		{
 			// rankedPlayers must be in finishing order, first place first; their order here is the
 			// order sent.

@@ -50,7 +50,7 @@ namespace API.Database
 		/// <summary>
 		/// Characters with no local preset are skipped rather than added.
 		/// </summary>
-		private void SetupDatabaseCharacter (CharacterData[] characterDatas)
+		private void SetupDatabaseCharacter (ApiJson.DatabaseApi.CharacterData[] characterDatas)
 		{
 			foreach (var characterData in characterDatas)
 			{

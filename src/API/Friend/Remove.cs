@@ -1,4 +1,3 @@
-using ApiJson.GameApi;
 using Data;
 using System;
 

@@ -1,10 +1,10 @@
 using Data;
-using ApiJson.GameApi;
 using MiniJSON;
 using System;
 
 namespace API.Friend
 {
+	using Data = global::Data;
 	public class RequestAccept : APIBase
 	{
 		private Action<Data.Friend> onSuccess;
@@ -42,7 +42,7 @@ namespace API.Friend
 		/// <summary>
 		/// A full local list is refused before sending; the server also answers 12 for it.
 		/// </summary>
-		public override void Request(bool haveWaitingDialog)
+		public override void Request(bool haveWaitingDialog = true)
 		{
 			if(Game.runtimeData.isFriendListFull)
 			{

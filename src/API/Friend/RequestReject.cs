@@ -3,6 +3,7 @@ using System;
 
 namespace API.Friend
 {
+	using Data = global::Data;
 	public class RequestReject : APIBase
 	{
 		private Action onSuccess;

@@ -3,6 +3,7 @@ using System;
 
 namespace API.Friend
 {
+	using Data = global::Data;
 	public class RequestSend : APIBase
 	{
 		private Data.Friend targetFriend;
@@ -23,7 +24,7 @@ namespace API.Friend
 		/// An existing friend is reported without a request; only ownedFriends is checked, not
 		/// pending requests.
 		/// </summary>
-		public override void Request(bool haveWaitingDialog)
+		public override void Request(bool haveWaitingDialog = true)
 		{
 			if(Game.runtimeData.ownedFriends.ContainsKey(targetFriend.searchKey))
 			{

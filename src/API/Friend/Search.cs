@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace API.Friend
 {
+	using Data = global::Data;
 	public class Search : APIBase
 	{
 		private Action<Data.Friend> onSuccess;
@@ -36,7 +37,7 @@ namespace API.Friend
 		/// <summary>
 		/// An invalid key is reported as a missing user without contacting the server.
 		/// </summary>
-		public override void Request(bool haveWaitingDialog)
+		public override void Request(bool haveWaitingDialog = true)
 		{
 			if(!searchKey.isValid)
 			{

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using API.Data;
+using AccountData = Data.AccountData;
 using ApiJson;
 using UnityEngine;
 
@@ -68,7 +68,7 @@ namespace API.User
 			PPs.baseData.isPendingUpdate_ReforgesVal = false;
 			PPs.SaveBaseData ();
 
-			var loginResult = new GameApi.UserLoginResult (apiResult);
+			var loginResult = new ApiJson.GameApi.UserLoginResult (apiResult);
 			// Save Data
 			Game.runtimeData.UpdateUser (loginResult.user);
 			Game.runtimeData.UpdateOwnedOutlooks (loginResult.ownedOutlookIds);

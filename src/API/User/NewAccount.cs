@@ -1,6 +1,6 @@
 using System;
 
-using API.Data;
+using AccountData = Data.AccountData;
 using ApiJson;
 
 namespace API.User

@@ -1,4 +1,3 @@
-using ApiJson.GameApi;
 using Data;
 using MiniJSON;
 using System;
@@ -6,6 +5,7 @@ using System.Collections.Generic;
 
 namespace API.Facebook.Friend
 {
+	using Data = global::Data;
 	/// <summary>
 	/// Adds a Facebook user as a friend, checking locally first for the self-add and full-list
 	/// cases.

@@ -1,0 +1,4 @@
+public enum AccessoriePosition
+{
+    BACK, TAIL
+}

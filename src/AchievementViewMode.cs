@@ -1,0 +1,4 @@
+public enum AchievementViewMode
+{
+    CURRENT, COMPLETED
+}

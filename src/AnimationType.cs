@@ -1,0 +1,4 @@
+public enum AnimationType
+{
+    NORMAL, IN_GAME
+}

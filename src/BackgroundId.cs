@@ -1,0 +1,4 @@
+public enum BackgroundId
+{
+    NONE, LANDING, MAIN_THEME_BRIGHT, MAIN_THEME_DARK, THEME01
+}

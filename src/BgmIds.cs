@@ -1,0 +1,4 @@
+public enum BgmIds
+{
+    NONE, MATCH_MAKING, SHOPPING
+}

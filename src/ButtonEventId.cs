@@ -1,0 +1,4 @@
+public enum ButtonEventId
+{
+    DOWN, MOVE, POTENIAL_MOVE, MOVE_OVER, UP, TAP, ON_TAP, BUTTON_TAP, DOUBLE_TAP
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Values come from the production data.
+/// </summary>
+public enum FacingId
+{
+}

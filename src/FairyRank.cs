@@ -1,0 +1,4 @@
+public enum FairyRank
+{
+    NONE, S, A, B, C
+}

@@ -1,0 +1,4 @@
+public enum FairyViewMode
+{
+    NONE, DRAW, BUY, VIEW
+}

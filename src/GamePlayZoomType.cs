@@ -1,0 +1,4 @@
+public enum GamePlayZoomType
+{
+    NEAR, FAR
+}

@@ -1,0 +1,4 @@
+public enum GameTipsType
+{
+    GAME_LOADING, ENTER_GAME_TIPS
+}

@@ -1,0 +1,5 @@
+public enum GameplayColliderType
+{
+    GROUND, BLOCK, SLOW, FAST, TRAP_HORIZONTAL, TRAP_VERTICAL, TRAP_REVERSE, DEAD, THE_BOX, GEM_01,
+    GEM_02
+}

@@ -1,0 +1,4 @@
+public enum GoogleAnalyticsEventCategory
+{
+    GameAccess, UserEvent, CharacterEvent, ItemEvent, MatchEvent
+}

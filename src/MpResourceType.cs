@@ -1,0 +1,4 @@
+public enum MpResourceType
+{
+    GEM, DIAMOND, TALENT_24
+}

@@ -1,0 +1,4 @@
+public enum ShopMode
+{
+    NONE, COIN, DIAMOND
+}

@@ -1,0 +1,4 @@
+public enum SocialViewMode
+{
+    NONE, FRIENDS, FACEBOOK_FRIENDS, SEARCH_FRIEND, FRIEND_REQUEST
+}

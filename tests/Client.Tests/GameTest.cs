@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Client.Tests
+{
+	/// <summary>
+	/// Base of the tests that run the program: one game server stand-in on loopback for the whole run
+	/// (API_BASEURL points at it), player prefs in a folder of their own, and a fresh engine per test.
+	/// </summary>
+	public abstract class GameTest
+	{
+		static readonly GameServer.Server server = StartServer();
+
+		static GameServer.Server StartServer()
+		{
+			var started = GameServer.Server.Start();
+			Environment.SetEnvironmentVariable("API_BASEURL", started.BaseUrl);
+			string prefs = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
+			return started;
+		}
+
+		protected GameTest()
+		{
+			Host.Reset();
+			RoomServer.Reset();
+			PlayerPrefs.DeleteAll();
+			GC.KeepAlive(server);
+		}
+
+		/// <summary>Boots the program from level 0 and runs frames until the view is reached.</summary>
+		protected static void BootTo(ViewIndex view)
+		{
+			Program.Boot();
+			RunUntil(() => ViewController.currentViewIndex == view);
+		}
+
+		protected static void RunUntil(Func<bool> condition, float seconds = 20f)
+		{
+			for (float t = 0; t < seconds && !condition(); t += Host.Step) Host.Frame();
+			Assert.True(condition(), "not reached: " + Program.State());
+		}
+
+		protected static void Tap(string name)
+		{
+			Assert.True(Program.Tap(name), "no button " + name + " in " + Program.State());
+		}
+	}
+}
