@@ -107,14 +107,11 @@ public class PlaygroundControl : iMono {
 	/// <summary>
 	/// Places a copy of the stage prefab at the path; a path with no prefab places nothing.
 	/// </summary>
-	private static GameObject Place(string path, Transform parent, Vector3 localPosition) {
+	private static void Place(string path, Transform parent, Vector3 localPosition) {
 		GameObject prefab = Resources.Load(path) as GameObject;
-		if (prefab == null) {
-			return null;
+		if (prefab != null) {
+			prefab.InstantiateAt(parent).transform.localPosition = localPosition;
 		}
-		GameObject go = prefab.InstantiateAt(parent);
-		go.transform.localPosition = localPosition;
-		return go;
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ namespace UnityEngine
         public int sortingOrder, sortingLayerID;
     }
     public class MeshRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
+    [RequireComponent(typeof(MeshRenderer))] public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
 
     public struct Ray
     {
