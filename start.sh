@@ -7,7 +7,7 @@ cd "$(dirname "$0")"
 dotnet build host/Host.csproj -nologo -v q -clp:NoSummary >/dev/null
 dotnet build stubs/GameServer/GameServer.csproj -nologo -v q -clp:NoSummary >/dev/null
 log=$(mktemp)
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll 0 >"$log" 2>&1 &
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll 0 server-state.json >"$log" 2>&1 &  # accounts kept across runs
 server=$!
 trap 'kill $server 2>/dev/null; rm -f "$log"' EXIT
 until grep -q '^listening' "$log"; do kill -0 $server || { cat "$log"; exit 1; }; sleep 0.2; done

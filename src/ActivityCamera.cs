@@ -5,19 +5,9 @@ using UnityEngine;
 /// that covers the screen: a screen taller than 16:9 gets extra height, a wider one extra width.
 /// Layers under the camera are scaled by ratio, the screen pixels per canvas unit.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public class ActivityCamera : iMono {
 	public static readonly Vector2 designResolution = new Vector2(1280f, 720f);
-
-	private Camera _camera;
-	public new Camera camera {
-		get {
-			if (_camera == null) {
-				_camera = GetComponent<Camera>();
-				if (_camera == null) _camera = gameObject.AddComponent<Camera>();
-			}
-			return _camera;
-		}
-	}
 
 	public float ratio { get; private set; }
 	/// <summary>

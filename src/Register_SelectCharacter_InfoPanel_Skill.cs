@@ -1,51 +1,13 @@
-using UnityEngine;
 using Data;
 
 /// <summary>
-/// Left-hand panel with the character's skill: icon, name and description.
+/// Left-hand panel with the character's skill: icon, name and description, as on the character screen.
 /// </summary>
-public class Register_SelectCharacter_InfoPanel_Skill : UIComponent
+public class Register_SelectCharacter_InfoPanel_Skill : Character_InfoPanel_Skill
 {
-	public tk2dSprite skillIconSprite;
-
-	Label nameLabel;
-	Label descriptionLabel;
-
-	float mainWidth = 430;
-	float titleHeight = 60;
-	float spacing = 10;
-
-	Color titleTextColor = Common.HexToColor("#645645");
-	Color contentTextColor = Common.HexToColor("#836644");
-
-	public void Setup()
-	{
-		skillIconSprite.transform.localPosition = new Vector3(titleHeight / 2, -titleHeight / 2, 0);
-
-		nameLabel = AddLabel()
-			.SetSize(9)
-			.SetColor(titleTextColor)
-			.SetTextAnchor(TextAnchor.LowerLeft)
-			.SetDrawOrder(10, DrawLayerIds.DEFAULT);
-		nameLabel.localX = titleHeight + spacing;
-		nameLabel.localY = -titleHeight + spacing;
-
-		descriptionLabel = AddLabel()
-			.SetSize(6.5f)
-			.SetColor(contentTextColor)
-			.SetTextAnchor(TextAnchor.UpperLeft)
-			.SetWordWarp(mainWidth)
-			.SetDrawOrder(10, DrawLayerIds.DEFAULT);
-		descriptionLabel.localY = -titleHeight - spacing;
-
-		walkInOut = 0;
-	}
-
 	public void WalkIn(Character characterData)
 	{
-		skillIconSprite.SetSprite(characterData.skillPreset.iconSpriteName);
-		nameLabel.SetText(Translate.T(characterData.skillPreset.nameTK)).Commit();
-		descriptionLabel.SetText(Translate.T(characterData.skillPreset.descriptionTK)).Commit();
+		Refresh(characterData);
 		WalkIn();
 	}
 
@@ -53,17 +15,5 @@ public class Register_SelectCharacter_InfoPanel_Skill : UIComponent
 	{
 		walkInOut = offset;
 		base.OnWalkInOut(offset);
-	}
-
-	public float walkInOut
-	{
-		set
-		{
-			// Left column: turned edge-on (-89°) when hidden, resting at -15° when shown.
-			transform.localEulerAngles = new Vector3(0, Mathf.Lerp(-89, -15, value), 0);
-			skillIconSprite.color = new Color(1, 1, 1, value);
-			nameLabel.SetColor(new Color(titleTextColor.r, titleTextColor.g, titleTextColor.b, value)).Commit();
-			descriptionLabel.SetColor(new Color(contentTextColor.r, contentTextColor.g, contentTextColor.b, value)).Commit();
-		}
 	}
 }

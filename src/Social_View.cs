@@ -83,6 +83,7 @@ public class Social_View : DragView {
 
     private void OnFacebookBinded() {
         userInfoPanel.Refresh(Game.runtimeData.user);
+        CallingFacebookGetListApi(facebookPanel.Refresh, delegate() { SwitchMode(SocialViewMode.FRIENDS); });
     }
 
     private void OnSwitchUser(Data.BaseUser baseUser) {

@@ -4,19 +4,9 @@ using UnityEngine;
 /// Perspective camera of the race. Its field of view is set for a 16:9 screen and widened on
 /// narrower screens, so the same stretch of track fits across any screen.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public class StageCamera : iMono {
 	public float designFieldOfView = 40f;
-
-	private Camera _camera;
-	public new Camera camera {
-		get {
-			if (_camera == null) {
-				_camera = GetComponent<Camera>();
-				if (_camera == null) _camera = gameObject.AddComponent<Camera>();
-			}
-			return _camera;
-		}
-	}
 
 	/// <summary>
 	/// Keeps the horizontal view of designFieldOfView at 16:9: tan(v/2) scales by 16:9 over the

@@ -12,7 +12,8 @@
 //                0: 1, 1 -> coins 1000; 1: 1, 7 -> gems 10; 2: 6, 2 -> fairy egg 1; 3: 7, 1 -> quality egg 1; 4: 11, 1 -> coins 2000
 //   new account  20000 coins, 50 diamonds; search keys from 100001; friends max 50
 //   races        (/room/*, asked by the room server) tracks of 3 sections from the production data's SectionPreset ids (1);
-//                AI fill-ins get search keys 90001 + their order
+//                AI fill-ins get search keys 90001 + their order; a human's result (/room/result: rank, coins collected)
+//                gives, as /battle/finish, 100/70/50/30 exp and 300/200/100/50 coins for ranks 1/2/3/4+, plus the coins collected
 //   error codes  1 wrong uid/secret or unknown search key, 5 facebook already bound, 6 yourself, 7 invalid payment,
 //                8 payment already claimed, 9 facebook user not set up, 10 bad facebook token, 11 token of another facebook user,
 //                12 your friend list full, 13 target's friend list full, 14 too few coins/diamonds/eggs, 15 already claimed,
@@ -26,6 +27,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using System.Web;
 
@@ -46,7 +48,8 @@ namespace GameServer
             public Dictionary<int, Item> Items = new Dictionary<int, Item>();
             public HashSet<int> OwnedOutlooks = new HashSet<int>();
             public Dictionary<string, int> Stats = new[] { "loginTimes", "wins", "distanceTraveled", "accumulatedCoins", "accumulatedGems", "friendlyMatchs", "desmondGames", "lizGames", "kapuGames", "pagoGames" }.ToDictionary(k => k, k => 0);
-            public List<Account> Friends = new List<Account>(), Requests = new List<Account>();
+            [JsonIgnore] public List<Account> Friends = new List<Account>(), Requests = new List<Account>();
+            public List<string> FriendUids, RequestUids; // friends and requests by uid in the state file
             public List<object> Rewards = new List<object>();
         }
 
@@ -67,6 +70,7 @@ namespace GameServer
         readonly Dictionary<string, HashSet<int>> unrewarded = new Dictionary<string, HashSet<int>>();
         readonly Random random = new Random(1);
         int nextRewardId;
+        string stateFile;
 
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
@@ -75,12 +79,13 @@ namespace GameServer
         {
             int port;
             if (!int.TryParse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("PORT"), out port)) port = 0;
-            Server server = Start(port);
+            Server server = Start(port, args.Length > 1 ? args[1] : null);
             Console.WriteLine("listening " + server.BaseUrl + "/");
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public static Server Start(int port = 0)
+        /// <summary>With a state file, accounts are read from it at start and written to it after each call that may change them.</summary>
+        public static Server Start(int port = 0, string stateFile = null)
         {
             if (port == 0)
             {
@@ -89,7 +94,8 @@ namespace GameServer
                 port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
             }
-            var server = new Server { Port = port };
+            var server = new Server { Port = port, stateFile = stateFile };
+            server.Load();
             server.listener.Prefixes.Add(server.BaseUrl + "/");
             server.listener.Start();
             new Thread(server.Loop) { IsBackground = true }.Start();
@@ -140,12 +146,32 @@ namespace GameServer
             }
             else p.Add(HttpUtility.ParseQueryString(text));
             object data = Handle(path, p);
+            if (!path.StartsWith("/data/")) Save();
             if (data == null) return null;
             bool sessionError = ReferenceEquals(data, SessionError);
             return JsonSerializer.Serialize(new Dictionary<string, object> { { "result", sessionError ? "4" : "1" }, { "data", sessionError ? new Dictionary<string, object>() : data } });
         }
 
         static readonly object SessionError = new object(), NotFound = new object();
+        static readonly JsonSerializerOptions StateOptions = new JsonSerializerOptions { IncludeFields = true };
+
+        void Load()
+        {
+            if (stateFile == null || !File.Exists(stateFile)) return;
+            accounts.AddRange(JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(stateFile), StateOptions));
+            foreach (Account a in accounts)
+            {
+                a.Friends = a.FriendUids.Select(u => accounts.First(x => x.Uid == u)).ToList();
+                a.Requests = a.RequestUids.Select(u => accounts.First(x => x.Uid == u)).ToList();
+            }
+        }
+
+        void Save()
+        {
+            if (stateFile == null) return;
+            foreach (Account a in accounts) { a.FriendUids = a.Friends.Select(x => x.Uid).ToList(); a.RequestUids = a.Requests.Select(x => x.Uid).ToList(); }
+            File.WriteAllText(stateFile, JsonSerializer.Serialize(accounts, StateOptions));
+        }
 
         static Dictionary<string, object> Error(int code, string message)
         {
@@ -213,11 +239,11 @@ namespace GameServer
                     Account a = Find(p);
                     HashSet<int> waiting;
                     if (a == null || !unrewarded.TryGetValue(p["roomId"] ?? "", out waiting) || !waiting.Remove(a.SearchKey)) return null;
-                    int exp = Math.Max(Int(p, "exp"), 0), coins = Math.Max(Int(p, "coins"), 0);
+                    int rank = Math.Clamp(Int(p, "rank"), 1, 4), exp = FinishExp[rank - 1], coins = FinishCoins[rank - 1] + Math.Max(Int(p, "coins"), 0);
                     a.Exp += exp;
                     a.Coins += coins;
                     a.Stats["accumulatedCoins"] += coins;
-                    if (Int(p, "rank") == 1) a.Stats["wins"]++;
+                    if (rank == 1) a.Stats["wins"]++;
                     return new Dictionary<string, object> { { "user", UserJson(a) }, { "exp", exp }, { "coins", coins } };
                 }
             }

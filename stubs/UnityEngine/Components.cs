@@ -77,6 +77,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
+    [RequireComponent(typeof(Renderer))]
     public class ParticleSystem : Component
     {
         public float startLifetime = 5f, startSize = 1f, startSpeed = 5f, playbackSpeed = 1f;

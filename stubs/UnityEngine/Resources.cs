@@ -109,7 +109,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Gives each null serialized field of GameObject/Transform/Component type a blank child; lists and arrays become empty.</summary>
+        /// <summary>
+        /// Gives each null serialized field of GameObject/Transform/Component type a blank child (carrying the scripts of the field's line),
+        /// or, for a component type found on the object or a parent, that component (none for a back-reference not found: a type that
+        /// holds this one); lists and arrays become empty; curves and gradients get a default one.
+        /// </summary>
         static void Fill(Component c, int depth)
         {
             if (!(c is MonoBehaviour)) return;
@@ -120,9 +124,12 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     object v = f.GetValue(c);
                     if (v is Object o ? o : v != null) continue;
+                    if (FieldScripts(c.GetType(), f.Name)?.Length == 0) continue; // "Class.field =" with nothing after: left empty, as in the prefab
                     if (ft == typeof(string)) f.SetValue(c, "");
-                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsArray) f.SetValue(c, Blanks(c, f, ft.GetElementType(), depth));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft == typeof(AnimationCurve) || ft == typeof(Gradient)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (typeof(Component).IsAssignableFrom(ft) && !typeof(Transform).IsAssignableFrom(ft) && (Up(c.transform, ft) != null || Holds(ft, c.GetType()))) f.SetValue(c, Up(c.transform, ft));
                     else if (depth < Depth && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name);
@@ -130,13 +137,49 @@ namespace UnityEngine
                         if (ft == typeof(GameObject))
                         {
                             string[] scripts = FieldScripts(c.GetType(), f.Name);
-                            if (scripts != null) { child.SetActive(false); child.asset = true; AddScripts(child, scripts, depth + 1); }
+                            if (scripts != null) { child.SetActive(false); child.asset = true; AddScripts(child, scripts, 0); } // a prefab of its own: filled afresh
                             f.SetValue(c, child);
                         }
                         else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(c, child.AddComponent(ft));
-                        else { Component added = child.AddComponent(ft); Fill(added, depth + 1); f.SetValue(c, added); }
+                        else
+                        {
+                            AddScripts(child, FieldScripts(c.GetType(), f.Name) ?? new string[0], depth + 1);
+                            Component added = child.GetComponent(ft);
+                            if (added == null) { added = child.AddComponent(ft); Fill(added, depth + 1); }
+                            f.SetValue(c, added);
+                        }
                     }
                 }
+        }
+
+        /// <summary>"Class.arrayField = Script Script…": one blank child per listed script, as the prefab's slots; otherwise empty.</summary>
+        static Array Blanks(Component c, FieldInfo f, Type et, int depth)
+        {
+            string[] scripts = depth < Depth ? FieldScripts(c.GetType(), f.Name) ?? new string[0] : new string[0];
+            Array a = Array.CreateInstance(et, scripts.Length);
+            for (int i = 0; i < scripts.Length; i++)
+            {
+                var child = new GameObject(f.Name + i);
+                child.transform.SetParent(c.transform, false);
+                if (et == typeof(GameObject)) { child.SetActive(false); child.asset = true; } // prefabs, as a GameObject field's
+                AddScripts(child, new[] { scripts[i] }, et == typeof(GameObject) ? 0 : depth + 1);
+                a.SetValue(et == typeof(GameObject) ? child : (object)child.GetComponent(et), i);
+            }
+            return a;
+        }
+
+        static bool Holds(Type holder, Type type)
+        {
+            for (Type t = holder; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                if (t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly).Any(f => f.FieldType == type && Cloner.Serialized(f))) return true;
+            return false;
+        }
+
+        static Component Up(Transform t, Type type)
+        {
+            for (; t != null; t = t.parent)
+                if (t.gameObject.GetComponent(type) is Component found) return found;
+            return null;
         }
 
         static string[] FieldScripts(Type type, string field)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +29,10 @@ namespace Client.Tests
 		{
 			Host.Reset();
 			RoomServer.Reset();
-			PlayerPrefs.DeleteAll();
+			PPs.CleanAll();
+			typeof(PPs).GetField("_baseData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			FB.Logout();
+			RSProductionData._pData = null;
 			GC.KeepAlive(server);
 		}
 

@@ -21,8 +21,8 @@ namespace API.Battle
 		#region パブリック関数
 
 		/// <summary>
-		/// type selects the analytics event on acceptance: 0 is a public match, 1 creates a friend
-		/// match, 2 joins one; other values send no event.
+		/// type selects the analytics event on acceptance: 1 is a public match, 2 creates a friend
+		/// match, 3 joins one; other values send no event.
 		/// </summary>
 		public Match(int type, Action onSuccess, Action onRejected)
 		{
@@ -80,14 +80,14 @@ namespace API.Battle
 
 			if (result.isAccepted == true)
 			{
-				if (type == 0)
+				if (type == 1)
 				{
 					Game.GetActivity().SetGAEvent(GoogleAnalyticsEventCategory.MatchEvent, "PublicMatch");
 				}
-				else if (type == 1) {
+				else if (type == 2) {
 					Game.GetActivity().SetGAEvent(GoogleAnalyticsEventCategory.MatchEvent, "FriendMatch", "Create");
 				}
-				else if (type == 2) {
+				else if (type == 3) {
 					Game.GetActivity().SetGAEvent(GoogleAnalyticsEventCategory.MatchEvent, "FriendMatch", "Join");
 				}
 				onSuccess();

@@ -24,6 +24,8 @@ public static class RoomServer
     public static float matchWaitSeconds = 2f;
     /// <summary>Places in a race; AI players take the ones no human takes.</summary>
     public static int raceSize = 4;
+    /// <summary>Seconds from GO until the server judges every runner of the race finished (AI players first, a second apart, then the humans); negative: never.</summary>
+    public static float raceSeconds = 30f;
 
     internal static double time { get { return UnityEngine.Time.time; } }
     internal static readonly List<PhotonPlayer> online = new List<PhotonPlayer>();
@@ -145,13 +147,11 @@ public static class RoomServer
             if (human == null)
                 return;
             int rank = 1 + race.finishes.Count(f => f.Key != searchKey && f.Value < ms);
-            int places = race.searchKeys.Count - rank + 1;
             int collected;
             race.coins.TryGetValue(searchKey, out collected);
             Call("/api/room/result", new Dictionary<string, string>
             {
-                { "roomId", room.name }, { "searchKey", searchKey.ToString() }, { "rank", rank.ToString() },
-                { "exp", (10 * places).ToString() }, { "coins", (collected + 5 * places).ToString() }
+                { "roomId", room.name }, { "searchKey", searchKey.ToString() }, { "rank", rank.ToString() }, { "coins", collected.ToString() }
             }, answer => Send(room, human, RACE_COMPLETE_API, answer ?? Failed, human));
             return;
         }
@@ -293,7 +293,7 @@ public static class RoomServer
         At(time + 0.5, () => ReportOthersLoaded(room, race));
     }
 
-    /// <summary>Once every human still in the room has loaded, counts down 5..0, one a second; 0 is GO.</summary>
+    /// <summary>Once every human still in the room has loaded, counts down 5..0, one a second; 0 is GO, when the finishes are scheduled.</summary>
     static void CheckLoaded(Room room)
     {
         var race = room.race;
@@ -306,7 +306,19 @@ public static class RoomServer
             At(time + i, () =>
             {
                 if (counter == 0)
+                {
                     race.startTime = time;
+                    if (raceSeconds >= 0)
+                    {
+                        var order = race.searchKeys.OrderBy(key => race.humans.Any(p => p.name == key.ToString())).ToList();
+                        for (int k = 0; k < order.Count; k++)
+                        {
+                            int key = order[k];
+                            double ms = (raceSeconds + k) * 1000;
+                            At(time + ms / 1000, () => { if (room.race == race) ReportFinish(key, ms); });
+                        }
+                    }
+                }
                 Send(room, room.master, GAME_START, counter.ToString(), null);
             });
         }

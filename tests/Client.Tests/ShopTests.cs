@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests
+{
+	public class ShopTests : GameTest
+	{
+		// PlayerPrefs.DeleteAll leaves the account that PPs holds in memory from an earlier test.
+		public ShopTests() { PPs.CleanAll(); }
+
+		/// <summary>A new guest (20,000 coins, 50 diamonds on the server stand-in) at HOME, its login bonus dialog closed.</summary>
+		static void ToHome()
+		{
+			BootTo(ViewIndex.LANDING);
+			Host.Run(6f);
+			Tap("guestButton");
+			Tap("@dialog.landing.guestlogin.confirm");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER);
+			Host.Run(2f);
+			Tap("confirmButton");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SETNAME);
+			Host.Run(2f);
+			Tap("inputArea_Button");
+			Host.FinishKeyboard("Shopper");
+			Host.Run(2f);
+			Tap("@button.ok");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
+			Tap("@button.ok");
+		}
+
+		static string Dialog() { return DialogController.isEnabled ? Program.State() : string.Empty; }
+
+		[Fact]
+		public void BuyingCoinsTakesDiamondsAndCreditsTheCoins()
+		{
+			ToHome();
+			var user = Game.runtimeData.user;
+			int coins = user.gameCoin.coin, diamonds = user.gameDiamond.diamond;
+			Tap("buyCoinButton");
+			RunUntil(() => Program.Find("shop.coin.1.name") != null);
+
+			Tap("shop.coin.1.name");
+			Tap("@shop.dialog.buy.action");
+			RunUntil(() => Dialog().Contains("@shop.dialog.purchase.coin.complete.title"));
+			Assert.Equal(coins + 10000, Game.runtimeData.user.gameCoin.coin);
+			Assert.Equal(diamonds - 10, Game.runtimeData.user.gameDiamond.diamond);
+		}
+
+		[Fact]
+		public void TooFewDiamondsForCoinsShowsItsDialogAndOpensTheDiamondList()
+		{
+			ToHome();
+			int coins = Game.runtimeData.user.gameCoin.coin;
+			Tap("buyCoinButton");
+			RunUntil(() => Program.Find("shop.coin.3.name") != null);
+
+			Tap("shop.coin.3.name");
+			Assert.Contains("@error.diamond.insufficient.title", Dialog());
+			Tap("@error.diamond.insufficient.action");
+			RunUntil(() => Program.Find("diamonds_60") != null);
+			Assert.Equal(coins, Game.runtimeData.user.gameCoin.coin);
+		}
+
+		[Fact]
+		public void BuyingDiamondsCreditsThemWhenTheBillingPays()
+		{
+			ToHome();
+			int diamonds = Game.runtimeData.user.gameDiamond.diamond;
+			Tap("buyDiamondButton");
+			RunUntil(() => Program.Find("diamonds_330") != null);
+
+			GoogleIAB.payForTests = true;
+			try
+			{
+				Tap("diamonds_330");
+				RunUntil(() => Dialog().Contains("@shop.dialog.purchase.diamond.complete.title"));
+			}
+			finally { GoogleIAB.payForTests = false; }
+			Assert.Equal(diamonds + 330, Game.runtimeData.user.gameDiamond.diamond);
+		}
+
+		[Fact]
+		public void AnUnpaidDiamondPurchaseFailsAndCreditsNothing()
+		{
+			ToHome();
+			int diamonds = Game.runtimeData.user.gameDiamond.diamond;
+			Tap("buyDiamondButton");
+			RunUntil(() => Program.Find("diamonds_60") != null);
+
+			Tap("diamonds_60");
+			Assert.Contains("@shop.dialog.purchase.diamond.fail.title", Dialog());
+			Assert.Equal(diamonds, Game.runtimeData.user.gameDiamond.diamond);
+		}
+	}
+}
