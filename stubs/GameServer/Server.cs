@@ -1,4 +1,5 @@
-// Stand-in for the game's HTTP server: every path under /api that src/API calls, answered from accounts kept in memory.
+// Stand-in for the game's HTTP server: every path under /api that src/API calls, answered from accounts kept in memory
+// (and in a state file when Main is given one: `GameServer.dll PORT [STATEFILE]`).
 //
 // Ids and prices it answers with (the production and outlook data assets must agree):
 //   characters   1 DESMOND, 2 LIZ, 3 KAPU, 4 PAGO; unlock 30000 coins; upgrade from level L costs 1000*L coins (max 10)

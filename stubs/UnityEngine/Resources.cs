@@ -111,8 +111,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Gives each null serialized field of GameObject/Transform/Component type a blank child (carrying the scripts of the field's line),
-        /// or, for a component type found on the object or a parent, that component (none for a back-reference not found: a type that
-        /// holds this one); lists and arrays become empty; curves and gradients get a default one.
+        /// or, for a component type found on the object or a parent, that component; lists and arrays become empty; curves and
+        /// gradients get a default one.
         /// </summary>
         static void Fill(Component c, int depth)
         {
@@ -129,7 +129,7 @@ namespace UnityEngine
                     else if (ft.IsArray) f.SetValue(c, Blanks(c, f, ft.GetElementType(), depth));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                     else if (ft == typeof(AnimationCurve) || ft == typeof(Gradient)) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (typeof(Component).IsAssignableFrom(ft) && !typeof(Transform).IsAssignableFrom(ft) && (Up(c.transform, ft) != null || Holds(ft, c.GetType()))) f.SetValue(c, Up(c.transform, ft));
+                    else if (typeof(Component).IsAssignableFrom(ft) && !typeof(Transform).IsAssignableFrom(ft) && Up(c.transform, ft) != null) f.SetValue(c, Up(c.transform, ft));
                     else if (depth < Depth && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && !ft.IsAbstract)
                     {
                         var child = new GameObject(f.Name);
@@ -166,13 +166,6 @@ namespace UnityEngine
                 a.SetValue(et == typeof(GameObject) ? child : (object)child.GetComponent(et), i);
             }
             return a;
-        }
-
-        static bool Holds(Type holder, Type type)
-        {
-            for (Type t = holder; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                if (t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly).Any(f => f.FieldType == type && Cloner.Serialized(f))) return true;
-            return false;
         }
 
         static Component Up(Transform t, Type type)

@@ -5,9 +5,6 @@ namespace Client.Tests
 {
 	public class AchievementTests : GameTest
 	{
-		// PlayerPrefs.DeleteAll leaves the account that PPs holds in memory from an earlier test.
-		public AchievementTests() { PPs.CleanAll(); }
-
 		/// <summary>
 		/// A new guest on the achievement view. Its first login completes achievement 0 (one login,
 		/// 1,000 coins); the others are not complete.

@@ -5,9 +5,6 @@ namespace Client.Tests
 {
 	public class ShopTests : GameTest
 	{
-		// PlayerPrefs.DeleteAll leaves the account that PPs holds in memory from an earlier test.
-		public ShopTests() { PPs.CleanAll(); }
-
 		/// <summary>A new guest (20,000 coins, 50 diamonds on the server stand-in) at HOME, its login bonus dialog closed.</summary>
 		static void ToHome()
 		{

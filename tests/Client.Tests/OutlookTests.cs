@@ -1,0 +1,78 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests
+{
+	public class OutlookTests : GameTest
+	{
+		static Data.User User { get { return Game.runtimeData.user; } }
+
+		/// <summary>Opens the outlook screen from HOME (on upper parts).</summary>
+		static void OpenOutlooks()
+		{
+			Tap("@feature.outlook");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.OUTLOOK_PREVIEW);
+			Host.Run(1f);
+		}
+
+		/// <summary>Touches a part in the grid (first touch previews it, a second wears an owned one).</summary>
+		static void TapPart(int outlookId)
+		{
+			TouchManager.Tap(Host.Objects.Select(o => o.GetComponent<OutlookIcon>())
+				.First(i => i != null && i.isEnable && i.partData != null && i.partData.id == outlookId && i.gameObject.activeInHierarchy));
+			Host.Run(1f);
+		}
+
+		static bool Shows(string model)
+		{
+			return Host.Objects.Any(o => o.activeInHierarchy && o.name.StartsWith(model) && o.GetComponentInParent<Outlook_Preview_PlatformController>() != null);
+		}
+
+		[Fact]
+		public void AnUpperPartTriedUnlockedAndWornIsKeptByTheServerAfterTheNextLogin()
+		{
+			TalentTests.ToHome();
+			int coins = User.gameCoin.coin;
+			OpenOutlooks();
+			TapPart(103);
+			Assert.True(Shows("Desmond_Upper02"));
+			Assert.False(User.currentCharacter.IsUsingOutlook(103));
+			Tap("@ui.outlook.unlock");
+			Tap("@dialog.outlook.unlock.action");
+			RunUntil(() => User.currentCharacter.IsUsingOutlook(103));
+			Assert.Equal(coins - 3000, User.gameCoin.coin);
+
+			TouchManager.Tap(Host.Objects.Select(o => o.GetComponent<OutlookTypeIcon>())
+				.First(i => i != null && i.gameObject.activeInHierarchy && i.iconSprite.spriteName == "outlookTypeNone"));
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME);
+			Assert.Equal("1:103|102|0", PPs.baseData.pendingUpdate_Outlooks);
+
+			TalentTests.Restart();
+			Assert.Empty(PPs.baseData.pendingUpdate_Outlooks);
+			Assert.True(User.currentCharacter.IsUsingOutlook(103));
+		}
+
+		[Fact]
+		public void UnlockingWithTooFewCoinsOffersTheShopAndUnlocksNothing()
+		{
+			TalentTests.ToHome();
+			for (int i = 0; i < 2; i++)
+			{
+				bool bought = false;
+				new API.User.FairyPurchase(0, false, () => bought = true).Request(false); // 10000 coins each
+				RunUntil(() => bought);
+			}
+			int coins = User.gameCoin.coin;
+			Assert.True(coins < 3000);
+			OpenOutlooks();
+			TapPart(103);
+			Tap("@ui.outlook.unlock");
+			Assert.Contains("@error.coin.insufficient.title", Program.State());
+			Tap("cancelButton");
+			Assert.False(DialogController.isEnabled);
+			Assert.False(User.HaveOutlooks(103));
+			Assert.Equal(coins, User.gameCoin.coin);
+		}
+	}
+}
