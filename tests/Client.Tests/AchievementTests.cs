@@ -11,19 +11,7 @@ namespace Client.Tests
 		/// </summary>
 		static void ToAchievements()
 		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			At(ViewIndex.REGISTER_SELECTCHARACTER);
-			Tap("confirmButton");
-			At(ViewIndex.REGISTER_SETNAME);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("Achiever");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
+			RegisterGuest("Achiever");
 			Tap("@feature.achievement");
 			At(ViewIndex.ACHIEVEMENT);
 		}

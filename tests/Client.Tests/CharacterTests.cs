@@ -12,21 +12,7 @@ namespace Client.Tests
 		/// <summary>A new guest (20,500 coins and 50 diamonds after its login bonus) taps the feature button labelled feature.</summary>
 		protected static void ToFeature(string feature, ViewIndex view)
 		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER);
-			Host.Run(2f);
-			Tap("confirmButton");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SETNAME);
-			Host.Run(2f);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("Keeper");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
+			RegisterGuest("Keeper");
 			Tap(feature);
 			RunUntil(() => ViewController.currentViewIndex == view);
 			Host.Run(2f);

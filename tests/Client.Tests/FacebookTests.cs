@@ -4,10 +4,8 @@ using Xunit;
 
 namespace Client.Tests
 {
-	public class FacebookTests : GameTest, IDisposable
+	public class FacebookTests : GameTest
 	{
-		public void Dispose() { PPs.CleanAll(); FB.Logout(); }
-
 		/// <summary>Starts the program as on another device: no saved account (PPs caches it, FB keeps its
 		/// session in statics; both outlive Host.Reset), then waits for the landing buttons.</summary>
 		static void NewDevice()
@@ -17,20 +15,6 @@ namespace Client.Tests
 			FB.Logout();
 			BootTo(ViewIndex.LANDING);
 			Host.Run(6f);
-		}
-
-		static void Register(string name)
-		{
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER && Program.Find("confirmButton") != null);
-			Host.Run(3f);
-			Tap("confirmButton");
-			RunUntil(() => Program.Find("inputArea_Button") != null);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard(name);
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
 		}
 
 		static void GuestToFacebookTab(string name)

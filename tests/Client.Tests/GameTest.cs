@@ -49,6 +49,35 @@ namespace Client.Tests
 			Assert.True(condition(), "not reached: " + Program.State());
 		}
 
+		/// <summary>
+		/// A new guest registers with the first character and the given name, reaches home and
+		/// closes the login-bonus dialog. Each view takes taps only once it has walked in.
+		/// </summary>
+		protected static void RegisterGuest(string name)
+		{
+			BootTo(ViewIndex.LANDING);
+			Host.Run(6f);
+			Tap("guestButton");
+			Tap("@dialog.landing.guestlogin.confirm");
+			Register(name);
+		}
+
+		/// <summary>From the character selection: the first character, the given name, home.</summary>
+		protected static void Register(string name)
+		{
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER && Program.Find("confirmButton") != null);
+			Host.Run(3f);
+			Tap("confirmButton");
+			RunUntil(() => Program.Find("inputArea_Button") != null);
+			Host.Run(2f);
+			Tap("inputArea_Button");
+			Host.FinishKeyboard(name);
+			Host.Run(2f);
+			Tap("@button.ok");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
+			Tap("@button.ok");
+		}
+
 		protected static void Tap(string name)
 		{
 			Assert.True(Program.Tap(name), "no button " + name + " in " + Program.State());

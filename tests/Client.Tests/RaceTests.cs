@@ -16,28 +16,10 @@ namespace Client.Tests
 
 		static Data.Match match { get { return Data.Match.GetCurrentMatch(); } }
 
-		static void ToHome(string name)
-		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER && Program.Find("confirmButton") != null);
-			Host.Run(3f);
-			Tap("confirmButton");
-			RunUntil(() => Program.Find("inputArea_Button") != null);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard(name);
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
-		}
-
 		/// <summary>Home, the lobby, its match button, until the race has started (GO).</summary>
 		static void ToRace(string name)
 		{
-			ToHome(name);
+			RegisterGuest(name);
 			Tap("playButton");
 			RunUntil(() => Program.Find("matchButton") != null);
 			Host.Run(1f);
@@ -152,7 +134,7 @@ namespace Client.Tests
 		[Fact]
 		public void ATeamRoomIsCreatedForTheInvitedFriendWhoJoinsAndTheTeamIsMatched()
 		{
-			ToHome("alice");
+			RegisterGuest("alice");
 			PhotonPlayer bob = OnlineFriend("bob");
 			RefreshPresence(bob);
 			Tap("playButton");
@@ -176,7 +158,7 @@ namespace Client.Tests
 		[Fact]
 		public void AFriendsInvitationPopsUpAndLeadsIntoTheFriendsRoom()
 		{
-			ToHome("alice");
+			RegisterGuest("alice");
 			PhotonPlayer bob = OnlineFriend("bob");
 			var options = new RoomOptions { maxPlayers = 4, isOpen = true, isVisible = true,
 				customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "publicGame", 0 }, { "invitation", Game.runtimeData.user.searchKey + ",abcd1234" } } };

@@ -11,20 +11,7 @@ namespace Client.Tests
 	{
 		static void ToSettings()
 		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER && Program.Find("confirmButton") != null);
-			Host.Run(3f);
-			Tap("confirmButton");
-			RunUntil(() => Program.Find("inputArea_Button") != null);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("settings");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
+			RegisterGuest("settings");
 			OpenSettings();
 		}
 

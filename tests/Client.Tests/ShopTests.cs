@@ -5,32 +5,12 @@ namespace Client.Tests
 {
 	public class ShopTests : GameTest
 	{
-		/// <summary>A new guest (20,000 coins, 50 diamonds on the server stand-in) at HOME, its login bonus dialog closed.</summary>
-		static void ToHome()
-		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SELECTCHARACTER);
-			Host.Run(2f);
-			Tap("confirmButton");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.REGISTER_SETNAME);
-			Host.Run(2f);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("Shopper");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
-		}
-
 		static string Dialog() { return DialogController.isEnabled ? Program.State() : string.Empty; }
 
 		[Fact]
 		public void BuyingCoinsTakesDiamondsAndCreditsTheCoins()
 		{
-			ToHome();
+			RegisterGuest("Shopper");
 			var user = Game.runtimeData.user;
 			int coins = user.gameCoin.coin, diamonds = user.gameDiamond.diamond;
 			Tap("buyCoinButton");
@@ -46,7 +26,7 @@ namespace Client.Tests
 		[Fact]
 		public void TooFewDiamondsForCoinsShowsItsDialogAndOpensTheDiamondList()
 		{
-			ToHome();
+			RegisterGuest("Shopper");
 			int coins = Game.runtimeData.user.gameCoin.coin;
 			Tap("buyCoinButton");
 			RunUntil(() => Program.Find("shop.coin.3.name") != null);
@@ -61,7 +41,7 @@ namespace Client.Tests
 		[Fact]
 		public void BuyingDiamondsCreditsThemWhenTheBillingPays()
 		{
-			ToHome();
+			RegisterGuest("Shopper");
 			int diamonds = Game.runtimeData.user.gameDiamond.diamond;
 			Tap("buyDiamondButton");
 			RunUntil(() => Program.Find("diamonds_330") != null);
@@ -79,7 +59,7 @@ namespace Client.Tests
 		[Fact]
 		public void AnUnpaidDiamondPurchaseFailsAndCreditsNothing()
 		{
-			ToHome();
+			RegisterGuest("Shopper");
 			int diamonds = Game.runtimeData.user.gameDiamond.diamond;
 			Tap("buyDiamondButton");
 			RunUntil(() => Program.Find("diamonds_60") != null);

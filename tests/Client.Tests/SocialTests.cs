@@ -12,9 +12,6 @@ namespace Client.Tests
 	{
 		static readonly HttpClient http = new HttpClient();
 
-		// PlayerPrefs.DeleteAll leaves the account that PPs holds in memory from an earlier test.
-		public SocialTests() { PPs.CleanAll(); }
-
 		/// <summary>A plain HTTP call to the game server stand-in, as another player's client would make it.</summary>
 		static JsonElement Call(string path, params string[] form)
 		{
@@ -36,20 +33,7 @@ namespace Client.Tests
 
 		static void ToSocial()
 		{
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => Program.Find("confirmButton") != null);
-			Host.Run(3f);
-			Tap("confirmButton");
-			RunUntil(() => Program.Find("inputArea_Button") != null);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("alice");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
+			RegisterGuest("alice");
 			Tap("@feature.social");
 			RunUntil(() => ViewController.currentViewIndex == ViewIndex.SOCIAL);
 			Host.Run(1f);
@@ -67,16 +51,6 @@ namespace Client.Tests
 			Assert.Contains("| " + subtitle, Program.State());
 		}
 
-		/// <summary>
-		/// A dialog button whose label another, button-less label also shows (the user panel's reject
-		/// label and the reject dialog's confirm).
-		/// </summary>
-		static void TapDialogButton(string label)
-		{
-			TouchManager.Tap(Host.Objects.Select(o => o.GetComponent<Label>())
-				.First(l => l != null && l.text == label && l.GetComponentInParent<GrowButton>() != null).GetComponentInParent<Button>());
-			Host.Run(2f);
-		}
 
 		[Fact]
 		public void APlayerFindsAndRequestsAFriendAcceptsAndRejectsRequestsAndRemovesAFriend()
@@ -107,7 +81,7 @@ namespace Client.Tests
 			Assert.Equal("bob", Game.runtimeData.ownedFriends.Values.Single().name);
 
 			Tap("rejectButton");
-			TapDialogButton("@ui.social.friendrequest.reject");
+			Tap("@ui.social.friendrequest.reject");
 			AssertDialog("@dialog.social.friendrequest.reject.description.ok#@name#carol#");
 			Tap("@button.ok");
 			Assert.Empty(Game.runtimeData.friendRequests);
