@@ -17,7 +17,7 @@ public class Character_PlatformsController : UIComponent
 
 	public void Setup()
 	{
-		foreach (CharacterId characterId in Game.runtimeData.user.characters.Keys) {
+		foreach (CharacterId characterId in ShownCharacters()) {
 			CharacterPlatform platform = CharacterPlatform.Create(characterContainer_T);
 			platform.transform.localPosition = containerPosition;
 			platform.transform.localEulerAngles = Vector3.zero;
@@ -39,8 +39,18 @@ public class Character_PlatformsController : UIComponent
 		}
 
 		currentPlatform = platforms[characterId];
-		currentPlatform.Setup(Game.runtimeData.user.characters[characterId]);
+		currentPlatform.Setup(CharacterData(characterId));
 		currentPlatform.transform.localEulerAngles = Vector3.zero;
+	}
+
+	protected virtual IEnumerable<CharacterId> ShownCharacters()
+	{
+		return Game.runtimeData.user.characters.Keys;
+	}
+
+	protected virtual Data.Character CharacterData(CharacterId characterId)
+	{
+		return Game.runtimeData.user.characters[characterId];
 	}
 
 	/// <summary>

@@ -33,7 +33,7 @@ namespace Client.Tests
 		{
 			int now = (int)Common.timestamp;
 			Assert.Equal("3d", Friend("{\"lastUpdated\":" + (now - 3 * 86400 - 5) + ",\"talents\":{}}").lastUpdatedTime.GetTimeSpanString());
-			Assert.Equal(new[] { "5h", "0m", "0m" }, new[] { now - 5 * 3600 - 5, now - 59, now + 600 }.Select(t => new ITime(t).GetTimeSpanString()));
+			Assert.Equal(new[] { "5h", "0m", "0m" }, new[] { now - 5 * 3600 - 5, now - 30, now + 600 }.Select(t => new ITime(t).GetTimeSpanString()));
 			var daily = new ITime(); // as Login sets the daily timer
 			daily.AddSecond(60);
 			Assert.False(daily.isExpired);

@@ -17,22 +17,7 @@ namespace Client.Tests
 		/// restarts, so its Login brings the new level.</summary>
 		internal static void ToHome(int exp = 0)
 		{
-			PPs.SaveBaseData(); // drops PPs' cached copies of an earlier test's account and pending changes,
-			PPs.CleanAll();     // which GameTest's PlayerPrefs.DeleteAll leaves in memory
-			BootTo(ViewIndex.LANDING);
-			Host.Run(6f);
-			Tap("guestButton");
-			Tap("@dialog.landing.guestlogin.confirm");
-			RunUntil(() => Program.Find("confirmButton") != null);
-			Host.Run(3f);
-			Tap("confirmButton");
-			RunUntil(() => Program.Find("inputArea_Button") != null);
-			Tap("inputArea_Button");
-			Host.FinishKeyboard("Tally");
-			Host.Run(2f);
-			Tap("@button.ok");
-			RunUntil(() => ViewController.currentViewIndex == ViewIndex.HOME && DialogController.isEnabled);
-			Tap("@button.ok");
+			RegisterGuest("Tally");
 			if (exp == 0) return;
 			string key = Game.runtimeData.user.searchKey.ToString();
 			for (int race = 0; race * 100 < exp; race++)
