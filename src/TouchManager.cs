@@ -36,9 +36,24 @@ public class TouchManager : iMono {
 	/// </summary>
 	public static void Tap(Button button) {
 		var touchEvent = new TouchEvent(Vector2.zero);
-		if (button.isEnable) touchEvent.buttons.Add(button);
+		// As in FindButtons: disabled buttons are skipped, and a penetrable one lets the touch on
+		// to the buttons beneath it, here the ones it sits in.
+		for (var t = button.transform; t != null; t = t.parent) {
+			var under = t.GetComponent<Button>();
+			if (under == null || !under.isEnable) continue;
+			touchEvent.buttons.Add(under);
+			if (!under.isPenetrable) break;
+		}
 		instance.OnTouchDown(touchEvent);
 		instance.OnTouchUp(touchEvent);
+	}
+
+	/// <summary>
+	/// Whether a finger could reach the button: the camera of the container it is in is on, as
+	/// FindButtons skips cameras that are off.
+	/// </summary>
+	public static bool IsReachable(Button button) {
+		return instance.cameras.All(c => c == null || c.camera.enabled || !button.transform.IsChildOf(c.transform.parent));
 	}
 
 	private void Update() {

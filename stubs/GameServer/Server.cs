@@ -15,6 +15,8 @@
 //   races        (/room/*, asked by the room server) tracks of 3 sections from the production data's SectionPreset ids (1);
 //                AI fill-ins get search keys 90001 + their order; a human's result (/room/result: rank, coins collected)
 //                gives, as /battle/finish, 100/70/50/30 exp and 300/200/100/50 coins for ranks 1/2/3/4+, plus the coins collected
+//   purchases    the store is not here, so every diamond purchase token is refused (7) unless a test's own call sets
+//                Server.acceptTokensForTests; then each token is credited once
 //   error codes  1 wrong uid/secret or unknown search key, 5 facebook already bound, 6 yourself, 7 invalid payment,
 //                8 payment already claimed, 9 facebook user not set up, 10 bad facebook token, 11 token of another facebook user,
 //                12 your friend list full, 13 target's friend list full, 14 too few coins/diamonds/eggs, 15 already claimed,
@@ -72,6 +74,9 @@ namespace GameServer
         readonly Random random = new Random(1);
         int nextRewardId;
         string stateFile;
+
+        /// <summary>Stand-in only: a test sets this so that the store's purchase tokens are accepted; off, every token is refused.</summary>
+        public static bool acceptTokensForTests;
 
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
@@ -420,7 +425,7 @@ namespace GameServer
                 {
                     string token = p["token"] ?? "";
                     var product = DiamondProducts.FirstOrDefault(x => x.product == p["thirdPartyProductId"]);
-                    if (token == "" || token == "0" || product.product == null) return Error(7, "invalid payment");
+                    if (!acceptTokensForTests || token == "" || token == "0" || product.product == null) return Error(7, "invalid payment");
                     if (!usedTokens.Add(token)) return Error(8, "payment already claimed");
                     me.Diamonds += product.diamonds;
                     return new Dictionary<string, object> { { "diamonds", product.diamonds }, { "user", UserJson(me) } };

@@ -34,8 +34,13 @@ namespace Client.Tests
 			Assert.Equal("unknown", got);
 			Call(new API.Purchase.DiamondAndroid("diamonds_60", "0", n => got = "paid", () => got = "invalid", () => got = "claimed"));
 			Assert.Equal("invalid", got);
-			Call(new API.Purchase.DiamondAndroid("diamonds_60", "receipt-1", n => got = "paid", () => got = "invalid", () => got = "claimed"));
-			Call(new API.Purchase.DiamondAndroid("diamonds_60", "receipt-1", n => got = "paid", () => got = "invalid", () => got = "claimed"));
+			GameServer.Server.acceptTokensForTests = true;
+			try
+			{
+				Call(new API.Purchase.DiamondAndroid("diamonds_60", "receipt-1", n => got = "paid", () => got = "invalid", () => got = "claimed"));
+				Call(new API.Purchase.DiamondAndroid("diamonds_60", "receipt-1", n => got = "paid", () => got = "invalid", () => got = "claimed"));
+			}
+			finally { GameServer.Server.acceptTokensForTests = false; }
 			Assert.Equal("claimed", got);
 
 			// Too few coins: the unlock's error reaches no callback and nothing is taken.

@@ -47,12 +47,13 @@ namespace Client.Tests
 			RunUntil(() => Program.Find("diamonds_330") != null);
 
 			GoogleIAB.payForTests = true;
+			GameServer.Server.acceptTokensForTests = true;
 			try
 			{
 				Tap("diamonds_330");
 				RunUntil(() => Dialog().Contains("@shop.dialog.purchase.diamond.complete.title"));
 			}
-			finally { GoogleIAB.payForTests = false; }
+			finally { GoogleIAB.payForTests = false; GameServer.Server.acceptTokensForTests = false; }
 			Assert.Equal(diamonds + 330, Game.runtimeData.user.gameDiamond.diamond);
 		}
 
