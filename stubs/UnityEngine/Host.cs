@@ -47,6 +47,7 @@ namespace UnityEngine
             Each("Update");
             StepCoroutines();
             Each("LateUpdate");
+            GUI.Frame(() => Each("OnGUI"));
             float now = Time.time;
             foreach (var d in destroyQueue.Where(d => d.Key <= now).ToList()) { destroyQueue.Remove(d); DestroyNow(d.Value); }
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
@@ -252,6 +253,11 @@ namespace UnityEngine
 
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        /// <summary>Raised by each Debug.Log, LogWarning, LogError and LogException.</summary>
+        public static event LogCallback logMessageReceived;
+        internal static void CallLogCallback(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
+
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string persistentDataPath { get { return PlayerPrefs.Folder; } }

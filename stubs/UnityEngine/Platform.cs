@@ -7,15 +7,18 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static void Write(LogType type, object message)
+        /// <summary>Prints the message and hands it, with its stack trace, to Application.logMessageReceived.</summary>
+        static void Write(LogType type, object message, string stackTrace)
         {
             string prefix = type == LogType.Log ? "" : type + ": ";
             Console.Out.WriteLine(prefix + message);
+            Application.CallLogCallback(message is Exception e ? e.GetType().Name + ": " + e.Message : message + "", stackTrace, type);
         }
-        public static void Log(object message) { Write(LogType.Log, message); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+        static string Caller() { return new System.Diagnostics.StackTrace(2, true).ToString(); }
+        public static void Log(object message) { Write(LogType.Log, message, Caller()); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message, Caller()); }
+        public static void LogError(object message) { Write(LogType.Error, message, Caller()); }
+        public static void LogException(Exception exception) { Write(LogType.Exception, exception, exception.StackTrace); }
     }
 
     public static class Screen

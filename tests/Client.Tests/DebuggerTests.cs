@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -6,19 +7,23 @@ using Xunit;
 
 namespace Client.Tests
 {
-	public class DebuggerTests : GameTest
+	public class DebuggerTests : GameTest, IDisposable
 	{
-		[Fact]
-		public void TheConsoleListsEachApiRequestAndItsResultNewestFirst()
-		{
-			BootTo(ViewIndex.LANDING);
-			RunUntil(() => Program.Find("guestButton") != null);
+		public void Dispose() { RoomServer.raceSeconds = 30f; }
 
-			// Nothing in the program opens the console: a developer's code hands it a Debugger object.
-			var console = DebuggerLogRecord.Create(new GameObject("Debugger").AddComponent<Debugger>());
-			var listed = (List<LogRecord>)typeof(DebuggerLogRecord).GetProperty("currentLogs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
-			Assert.EndsWith("] API Request: Callback return", listed[0].logString);
-			Assert.EndsWith("] API Request: " + Game.Config.API_BASEURL + "/api/data/get/all", listed[1].logString);
+		[Fact]
+		public void TheBarOpensTheLogScreenWhoseErrorGroupListsTheErrorsARaceLogged()
+		{
+			RoomServer.raceSeconds = 3f;
+			RaceTests.ToRace("alice");
+			RunUntil(() => ViewController.currentViewIndex == ViewIndex.RESULT);
+
+			Tap("Log");
+			Tap("headerLogErrorButton");
+			var screen = Host.Objects.Select(o => o.GetComponent<DebuggerLogRecord>()).First(s => s != null);
+			var listed = (List<LogRecord>)typeof(DebuggerLogRecord).GetProperty("currentLogs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+			Assert.Contains(listed, l => l.type == LogType.Error && l.logString.StartsWith("100 > ") && l.haveStackTrace);
+			Assert.DoesNotContain(listed, l => l.type == LogType.Log);
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace Client.Tests
 		static Data.Match match { get { return Data.Match.GetCurrentMatch(); } }
 
 		/// <summary>Home, the lobby, its match button, until the race has started (GO).</summary>
-		static void ToRace(string name)
+		internal static void ToRace(string name)
 		{
 			RegisterGuest(name);
 			Tap("playButton");
