@@ -43,6 +43,9 @@ namespace API.User
 			case 17:
 				onVersionExpired (message);
 				break;
+			default:
+				onFail ();
+				break;
 			}
 		}
 	}
