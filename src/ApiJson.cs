@@ -337,7 +337,9 @@ namespace ApiJson {
                 }
                 {
                     // Talent
-                    Dictionary<string, object> Dict = dict ["talents"] as Dictionary<string, object>;
+                    object talentsObj;
+                    dict.TryGetValue ("talents", out talentsObj);
+                    Dictionary<string, object> Dict = talentsObj as Dictionary<string, object>;
                     if (Dict != null) {
                         foreach (KeyValuePair<string, object> kv in Dict) {
                             int key = 0;

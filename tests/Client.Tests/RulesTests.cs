@@ -18,6 +18,7 @@ namespace Client.Tests
 			Assert.True(JsonObject.GetValueByKey<bool>("{\"isSetup\":\"true\"}", "isSetup"));
 			Assert.False(JsonObject.GetValueByKey<bool>("{}", "isSetup"));
 			Assert.Equal("120", JsonObject.GetValueByKey("{\"diamonds\":120}", "diamonds"));
+			Assert.Empty(new ApiJson.GameApi.Friend("{\"name\":\"bob\"}").talentDict);
 		}
 
 		[Fact]
