@@ -148,7 +148,7 @@ public class AudioManager : iMono
 		BgmIds lastBgmId;
 		/// <summary>
 		/// Restarts only for a new, non-NONE id, so playing the same id again leaves the loop
-		/// running. NONE fades out the sources without clearing lastBgmId.
+		/// running. NONE fades out the sources and clears the clips and lastBgmId.
 		/// </summary>
 		public void Play (BgmIds id, float gapness = 0f)
 		{
@@ -167,6 +167,8 @@ public class AudioManager : iMono
 
 			if( id == BgmIds.NONE ) 
 			{
+				lastBgmId = BgmIds.NONE;
+				clips = new AudioClip[0];
 				DestroyAndCreateAS();
 			}
 		}

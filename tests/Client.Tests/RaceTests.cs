@@ -71,6 +71,9 @@ namespace Client.Tests
 			Assert.Equal(Game.runtimeData.user.searchKey, match.me.searchKey);
 			Assert.Equal(new[] { false, true, true, true }, match.players.Select(p => p.isAI));
 			Assert.NotEmpty(match.tracks);
+			// The lobby's music stops for the race.
+			Host.Run(2f);
+			Assert.DoesNotContain(Host.Objects.Select(o => o.GetComponent<AudioSource>()), s => s != null && s.isPlaying && s.name.StartsWith("BGM"));
 		}
 
 		[Fact]
