@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Per-player race state: speed derived from a networked start time, a skill meter clamped to the
@@ -308,9 +309,9 @@ public class CharacterData {
 		get{
 
 
-			// Reads currentItem before the null check on player, and throws when neither item slot
-			// holds an item. Check haveItem first.
-			if(!currentItem.isItemReady){return false;}
+			// Reads currentItem before the null check on player; haveItem is checked first so an
+			// empty slot gives false.
+			if(!haveItem || !currentItem.isItemReady){return false;}
 
 
 			if(player == null){return false;}
@@ -508,10 +509,10 @@ public class CharacterData {
 		// knockDown and knockBack are not part of the package, so they are not synced.
 		string[] content = new string[18];
 		
-		// ToString uses the current culture, and the receiver parses with its own culture.
-		// Differing decimal separators would misread these values.
-		content[0] = accelearateStartTime.ToString();
-		content[1] = currentMp.ToString();
+		// Numbers are written and parsed with the invariant culture, so decimal separators match
+		// on both ends.
+		content[0] = accelearateStartTime.ToString(CultureInfo.InvariantCulture);
+		content[1] = currentMp.ToString(CultureInfo.InvariantCulture);
 		content[2] = extraStat.GetPackage();
 		
 
@@ -553,8 +554,8 @@ public class CharacterData {
 		{
 			// TryParse writes the default value of 0 into the field when it fails, so a bad field
 			// resets it instead of keeping the old value.
-			double.TryParse (_contentArray [0], out accelearateStartTime);
-			float.TryParse (_contentArray [1], out _currentMp);
+			double.TryParse (_contentArray [0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out accelearateStartTime);
+			float.TryParse (_contentArray [1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _currentMp);
 			extraStat.SetPackage (_contentArray [2]);
 
 
@@ -738,11 +739,11 @@ public class CharacterData {
 			// Anything other than five fields is ignored and the old values stay.
 			if(_contentArray.Length == 5)
 			{
-				float.TryParse (_contentArray [0], out startingSpeed);
-				float.TryParse (_contentArray [1], out maxSpeed);
-				float.TryParse (_contentArray [2], out acceleration);
-				float.TryParse (_contentArray [3], out power);
-				float.TryParse (_contentArray [4], out endurance);
+				float.TryParse (_contentArray [0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out startingSpeed);
+				float.TryParse (_contentArray [1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out maxSpeed);
+				float.TryParse (_contentArray [2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out acceleration);
+				float.TryParse (_contentArray [3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out power);
+				float.TryParse (_contentArray [4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out endurance);
 				
 			}
 
@@ -752,11 +753,11 @@ public class CharacterData {
 		public string GetPackage(){
 			
 			string package = 
-				startingSpeed.ToString() + '#' +
-				maxSpeed.ToString() + '#' +
-				acceleration.ToString() + '#' +
-				power.ToString() + '#' +
-				endurance.ToString();
+				startingSpeed.ToString(CultureInfo.InvariantCulture) + '#' +
+				maxSpeed.ToString(CultureInfo.InvariantCulture) + '#' +
+				acceleration.ToString(CultureInfo.InvariantCulture) + '#' +
+				power.ToString(CultureInfo.InvariantCulture) + '#' +
+				endurance.ToString(CultureInfo.InvariantCulture);
 			return package;
 		}
 
