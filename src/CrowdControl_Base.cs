@@ -55,7 +55,7 @@ public class CrowdControl_Base {
             startTime = PhotonNetwork.time;
             endTime = Math.Max(endTime, startTime + duration);
         } else {
-            if (startTime > PhotonNetwork.time)
+            if (startTime > PhotonNetwork.time || isExpired)
                 startTime = PhotonNetwork.time;
             endTime = Math.Max(endTime + duration, startTime + duration);
         }

@@ -43,6 +43,16 @@ namespace Client.Tests
 		}
 
 		[Fact]
+		public void AnEffectExtendedLongAfterItExpiredRunsAgainForTheDuration()
+		{
+			var shield = new CrowdControl_Base();
+			Host.Run(4f);
+			shield.ExtendTime(3f, false); // as a fairy's bonus extends an item's effect
+			Assert.True(shield.isActivated);
+			Assert.Equal(3f, shield.timeLeft, 3);
+		}
+
+		[Fact]
 		public void TranslationFillsPlaceholdersFromChainsAndPairs()
 		{
 			RSProductionData.Get().translationDict["test.two"] = "@a and @b";
