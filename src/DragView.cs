@@ -36,6 +36,7 @@ public abstract class DragView : View {
 		);
 
 		dragArea.scrollX = dragX;
+		dragArea.scrollY = dragY;
 
 		base.OnWalkedIn ();
 	}
