@@ -263,8 +263,6 @@ public class Fairy_View : DragView
 				infoPanel.WalkIn (() => {
 						onComplete ();
 				}, 0.4f);
-
-				onComplete ();
 		}
 
 
