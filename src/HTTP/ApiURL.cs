@@ -24,7 +24,7 @@ namespace HTTP
 			{
 				get
 				{
-					return key + "="+value;
+					return Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value);
 				}
 			}
 		}
