@@ -66,8 +66,7 @@ public class Landing_ProgressPanel : UIComponent
 	{
 		descriptionLabel.SetText(description).Commit();
 		progress = Mathf.Clamp(progress, 0f, 1f);
-		// When progress does not change, no tween runs and onComplete is never called, so a step
-		// that repeats the last value stalls the flow.
+		// When progress does not change, no tween runs and onComplete is called without one.
 		if (progress != current)
 		{
 			// Stops a running fill tween; its onComplete is lost and the new fill starts from the
@@ -96,6 +95,17 @@ public class Landing_ProgressPanel : UIComponent
 					}
 				}
 			);
+		}
+		else if (onComplete != null)
+		{
+			if (delayComplete > 0f)
+			{
+				Common.RunDelayAction(onComplete, delayComplete);
+			}
+			else
+			{
+				onComplete();
+			}
 		}
 	}
 
