@@ -110,6 +110,7 @@ public class Lobby_FriendSelection_Panel : UIComponent {
 			}, 0.2f);
 		}
 		if (button == nextButton) {
+			isBusy = true;
 			AudioManager.sfx.Play(SfxIds.UI_MATCH_MAKE);
 			WalkOut(delegate() {
 				// The list of invites is built before selectedFriends is cleared, because it is
