@@ -12,6 +12,7 @@ public class Matching_NavigationPanel : UIComponent
 
     private MatchingHandler matchHandler;
     private float loadingProgress;
+    private bool isMatchCanceled;
 
     private Color statusColor = Common.HexToColor("#a19688");
     private Color textColor = new Color(0.2f, 0.15f, 0.11f, 0.9f);
@@ -65,6 +66,7 @@ public class Matching_NavigationPanel : UIComponent
 
     public void Search()
     {
+        isMatchCanceled = false;
         statusButton.SetText("@ui.matchMaking.waiting").Commit();
         WalkIn(() =>
         {
@@ -73,6 +75,7 @@ public class Matching_NavigationPanel : UIComponent
             new API.Battle.Match(1,
                 onSuccess: () =>
                 {
+                    if (isMatchCanceled) return;
                     updateInterval = 0;
                     loadingProgress = 0;
 
@@ -160,6 +163,7 @@ public class Matching_NavigationPanel : UIComponent
         }
         else
         {
+            isMatchCanceled = true;
             OnAfterCancelMatching();
         }
     }

@@ -77,6 +77,22 @@ namespace Client.Tests
 		}
 
 		[Fact]
+		public void CancellingBeforeTheMatchRequestIsAnsweredKeepsTheLobby()
+		{
+			RegisterGuest("alice");
+			Tap("playButton");
+			RunUntil(() => Program.Find("matchButton") != null);
+			Host.Run(1f);
+			TouchManager.Tap(Program.Find("matchButton"));
+			// The match request is sent and not yet answered.
+			RunUntil(() => Host.Objects.Select(o => o.GetComponent<HTTP.ApiRequest>()).Any(r => r != null && r.thisApiURL != null && r.thisApiURL.apiPath == "/battle/match" && r.requestCallBack == ""));
+			Tap("cancelButton");
+			Host.Run(5f);
+			Assert.Equal(ViewIndex.LOBBY, ViewController.currentViewIndex);
+			Assert.NotNull(Program.Find("matchButton"));
+		}
+
+		[Fact]
 		public void TheRoomServersFinishesEndInTheResultWithTheServersExpAndCoinsThenHome()
 		{
 			RoomServer.raceSeconds = 3f;
