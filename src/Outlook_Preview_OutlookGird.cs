@@ -107,7 +107,7 @@ public class Outlook_Preview_OutlookGird : UIComponent
                             outlookIcon.order = 2;
                         }
                     }
-                    else if(outlookPartData.position == OutlookPosition.ACCESSORIE && outlookPartData.restrictIds.Contains(Game.runtimeData.user.currentCharacter.outlookSet.upper.id) == false
+                    else if((outlookPartData.position == OutlookPosition.ACCESSORIE || outlookPartData.position == OutlookPosition.EFFECT) && outlookPartData.restrictIds.Contains(Game.runtimeData.user.currentCharacter.outlookSet.upper.id) == false
                         && outlookPartData.restrictIds.Contains(Game.runtimeData.user.currentCharacter.outlookSet.lower.id) == false)
                     {
                         var outlookIcon = OutlookIcon.Create(gridIconsContainer_T, 1f);
