@@ -46,12 +46,12 @@ public class PPs
     }
 
     /// <summary>
-    /// Deletes every stored key, but only the cached user data is cleared; the cached base data
-    /// stays in memory.
+    /// Deletes every stored key and clears both the cached user data and the cached base data.
     /// </summary>
     public static void CleanAll()
     {
         PlayerPrefs.DeleteAll();
         _userData = null;
+        _baseData = null;
     }
 }
