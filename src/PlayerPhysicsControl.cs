@@ -100,8 +100,8 @@ public class PlayerPhysicsControl : iMono {
 			overGroundObject = null;
 		}
 
-		if( playerControl.player.isMe || playerControl.player.isAI ) {
-			// Only the local player and AI fire the respawn event, so each body is respawned once,
+		if( playerControl.player.isMe || ( playerControl.player.isAI && Data.Match.GetCurrentMatch().me.isMasterClient ) ) {
+			// Only the local player, and the master client for AI, fire the respawn event, so each body is respawned once,
 			// by its owner, and not by every client.
 			if( playerControl.physicsControl.localY < Game.GetActivity().playgroundControl.stage.deepPoint - 10 ) {
 				Data.Match.GetCurrentMatch().gamePlayHandler.RpcSimplePlayerEvent( playerControl.player, EventPackageType.RESPAWN );
