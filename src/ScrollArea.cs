@@ -227,5 +227,16 @@ public class ScrollArea : UIComponent {
 			var sizeY = Mathf.Max(size, 0);
 			scrollBarY.OnUpdate(offsetY, sizeY);
 		}
+		if (scrollBarX != null) {
+			var sizeXRaw = scrollArea_Button.boxCollider.size.x / contentSize.x;
+			if (offset.x > 0) {
+				sizeXRaw -= offset.x;
+			} else if (offset.x < -maxWidth) {
+				sizeXRaw -= Mathf.Abs(offset.x - (-maxWidth));
+			}
+			var offsetX = Mathf.Abs(Mathf.Clamp(offset.x, -1, 0));
+			var sizeX = Mathf.Max(sizeXRaw, 0);
+			scrollBarX.OnUpdate(offsetX, sizeX);
+		}
 	}
 }
