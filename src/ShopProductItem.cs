@@ -53,14 +53,16 @@ public class ShopProductItem : Button {
 	}
 	
 	/// <summary>
-	/// Setting this before _Setup would fail, since the labels are created there.
+	/// Labels are created in _Setup, so their order is set only once they exist.
 	/// </summary>
 	new public int drawOrder {
 		set {
 			spritesDrawOrder = value;
 			headerSprite.SortingOrder = value + 7;
-			titleLable.drawOrder = value + 9;
-			priceLable.drawOrder = value + 9;
+			if(titleLable != null)
+				titleLable.drawOrder = value + 9;
+			if(priceLable != null)
+				priceLable.drawOrder = value + 9;
 		}
 	}
 	#endregion
