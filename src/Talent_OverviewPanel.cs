@@ -42,9 +42,10 @@ public class Talent_OverviewPanel : UIComponent
         // width 540 and header 80, height 480 gives columns of 100 and rows of 80.
         float iconContainerWidth = (size.x - 40) / 5;
         float iconContainerHeight = (size.y - headerHeight) / 5;
-        // This rebuilds only the icon map. The connector map is not cleared here, so a second
-        // Reset would hit Add on keys that already exist.
+        // This rebuilds both the icon map and the connector map, so a second Reset starts from
+        // empty maps.
         talentIcons = new Dictionary<Data.Talent, TalentIcon>();
+        talentConnectorDict.Clear();
 
         RSProductionData.Get().talentPresets.ToList().ForEach((talentPreset) =>
         {
