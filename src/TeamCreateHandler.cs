@@ -114,8 +114,7 @@ public class TeamCreateHandler : PhotonBase
                 Common.RunDelayAction(() => { Create(); }, 2f);
                 break;
             case RoomStatus.LEFT:
-                JoinCancelAndQuit();
-                Common.RunDelayAction(() => { Create(); }, 2f);
+                // Create left the old room itself and has already scheduled its retry.
                 break;
         }
     }

@@ -150,8 +150,8 @@ namespace Client.Tests
 			Assert.Contains(ItemType.FinalMissile, picked[4]);
 		}
 
-		[Fact]
-		public void ATeamRoomIsCreatedForTheInvitedFriendWhoJoinsAndTheTeamIsMatched()
+		/// <summary>From the lobby, a team room is made for bob; the host may still be in an old room.</summary>
+		static PhotonPlayer TeamRoomForBob(string oldRoom = null)
 		{
 			RegisterGuest("alice");
 			PhotonPlayer bob = OnlineFriend("bob");
@@ -159,12 +159,21 @@ namespace Client.Tests
 			Tap("playButton");
 			RunUntil(() => Program.Find("actionButton") != null);
 			Host.Run(1f);
+			if (oldRoom != null)
+				RoomServer.CreateRoom(PhotonNetwork.player, oldRoom, new RoomOptions { maxPlayers = 4 });
 			Tap("actionButton");
 			RunUntil(() => Program.Find("bob") != null);
 			Host.Run(1f);
 			Tap("bob");
 			Tap("nextButton");
 			RunUntil(() => ViewController.currentViewIndex == ViewIndex.TEAMMATCH);
+			return bob;
+		}
+
+		[Fact]
+		public void ATeamRoomIsCreatedForTheInvitedFriendWhoJoinsAndTheTeamIsMatched()
+		{
+			PhotonPlayer bob = TeamRoomForBob();
 			Assert.True(PhotonNetwork.isMasterClient);
 			Assert.StartsWith(bob.name + ",", (string)PhotonNetwork.room.customProperties["invitation"]);
 			Assert.True(RoomServer.JoinRoom(bob, PhotonNetwork.room.name));
@@ -172,6 +181,15 @@ namespace Client.Tests
 			Tap("statusButton");
 			RunUntil(() => ViewController.currentViewIndex == ViewIndex.GAMEPLAY);
 			Assert.Equal(new[] { Game.runtimeData.user.searchKey.ToString(), bob.name }, match.players.Where(p => !p.isAI).Select(p => p.searchKey.ToString()));
+		}
+
+		[Fact]
+		public void AHostStillInAnOldRoomLeavesItAndStaysInTheNewTeamRoom()
+		{
+			PhotonPlayer bob = TeamRoomForBob("old");
+			Host.Run(5f);
+			Assert.True(PhotonNetwork.inRoom);
+			Assert.StartsWith(bob.name + ",", (string)PhotonNetwork.room.customProperties["invitation"]);
 		}
 
 		[Fact]
