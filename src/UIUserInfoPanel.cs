@@ -54,6 +54,7 @@ public class UIUserInfoPanel : UIComponent
 
     private void SetupTexts()
     {
+        if (levelLabel == null)
         levelLabel = AddLabel(levelLabelContainer_T)
             .SetColor(textColor)
             .SetSize(10)
@@ -61,6 +62,7 @@ public class UIUserInfoPanel : UIComponent
             .SetTextAnchor(TextAnchor.MiddleCenter)
             .SetBorder(true, new Color(0f, 0f, 0f));
 
+        if (nameLabel == null)
         nameLabel = AddLabel(nameLabelContainer_T)
             .SetColor(textColor)
             .SetSize(5)
@@ -68,6 +70,7 @@ public class UIUserInfoPanel : UIComponent
             .SetTextAnchor(TextAnchor.MiddleCenter)
             .SetBorder(true, new Color(0f, 0f, 0f));
 
+        if (coin_Label == null)
         coin_Label = AddLabel(coin_LabelJoint_T)
             .SetColor(textColor)
             .SetSize(7)
@@ -75,6 +78,7 @@ public class UIUserInfoPanel : UIComponent
             .SetTextAnchor(TextAnchor.MiddleRight)
             .SetBorder(true, new Color(0f, 0f, 0f));
 
+        if (diamond_Label == null)
         diamond_Label = AddLabel(diamond_LabelJoint_T)
             .SetColor(textColor)
             .SetSize(7)
