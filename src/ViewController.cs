@@ -68,8 +68,12 @@ public class ViewController : iMono {
 		_instance._SwitchView(viewData);
 	}
 
+	// The most recent switch request; earlier flows that have not loaded their view yet stop.
+	private ViewData _pendingViewData;
+
 	private void _SwitchView(ViewData viewData)
 	{
+		_pendingViewData = viewData;
 		StartCoroutine(_SwitchViewFlow(viewData));
 	}
 
@@ -98,6 +102,10 @@ public class ViewController : iMono {
 	IEnumerator _SwitchViewFlow(ViewData viewData)
 	{
 		yield return null;
+		
+		if(viewData != _pendingViewData) {
+			yield break;
+		}
 		
 		// If ShouldWalkOut returns false, the callback never fires, so the switch is dropped and
 		// the current view stays.
