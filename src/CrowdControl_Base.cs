@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -26,7 +27,7 @@ public class CrowdControl_Base {
         string[] packages = package.Split('#');
         if (packages.Length == 2) {
             double _startTime, _endTime;
-            if (double.TryParse(packages[0], out _startTime) && double.TryParse(packages[1], out _endTime)) {
+            if (double.TryParse(packages[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _startTime) && double.TryParse(packages[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _endTime)) {
                 startTime = _startTime;
                 endTime = _endTime;
             }
@@ -74,10 +75,9 @@ public class CrowdControl_Base {
     }
 
     /// <summary>
-    /// Uses the format the string constructor parses. ToString is culture-dependent, so both peers
-    /// need a compatible decimal format.
+    /// Uses the format the string constructor parses, in the invariant culture on both peers.
     /// </summary>
     public string GetPackage() {
-        return startTime.ToString() + '#' + endTime.ToString();
+        return startTime.ToString(CultureInfo.InvariantCulture) + '#' + endTime.ToString(CultureInfo.InvariantCulture);
     }
 }

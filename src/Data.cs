@@ -2,6 +2,7 @@ using ApiJson.GameApi;
 using ApiJson.Response;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -1779,15 +1780,15 @@ namespace Data
                 {
                     SetupUserItemData(owner, itemId);
                 }
-                float.TryParse(buffer[2], out firePositionX);
-                float.TryParse(buffer[3], out firePositionY);
-                double.TryParse(buffer[4], out fireTime);
+                float.TryParse(buffer[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePositionX);
+                float.TryParse(buffer[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePositionY);
+                double.TryParse(buffer[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fireTime);
 
                 this.param1 = buffer[5];
                 this.param2 = buffer[6];
                 this.param3 = buffer[7];
 
-                float.TryParse(buffer[8], out firePower);
+                float.TryParse(buffer[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePower);
 
                 this.guid = buffer[9];
             }
@@ -1852,21 +1853,21 @@ namespace Data
         }
 
         /// <summary>
-        /// Numbers use the current culture's ToString, while the parsing side uses TryParse with
-        /// the same culture, so sender and receiver must format decimals the same way.
+        /// Numbers are written and parsed with the invariant culture, so decimal separators match
+        /// on both ends.
         /// </summary>
         public string GetPackage()
         {
             string[] buffer = new string[10];
             buffer[0] = owner.searchKey.ToString();
             buffer[1] = itemId.ToString();
-            buffer[2] = firePositionX.ToString();
-            buffer[3] = firePositionY.ToString();
-            buffer[4] = fireTime.ToString();
+            buffer[2] = firePositionX.ToString(CultureInfo.InvariantCulture);
+            buffer[3] = firePositionY.ToString(CultureInfo.InvariantCulture);
+            buffer[4] = fireTime.ToString(CultureInfo.InvariantCulture);
             buffer[5] = param1;
             buffer[6] = param2;
             buffer[7] = param3;
-            buffer[8] = firePower.ToString();
+            buffer[8] = firePower.ToString(CultureInfo.InvariantCulture);
             buffer[9] = guid;
             return string.Join("#", buffer);
         }
@@ -1996,15 +1997,15 @@ namespace Data
                     player = match.GetPlayerBySearchKey(searchKey);
                     characterId = player.currentCharacter.characterId;
                 }
-                float.TryParse(buffer[2], out firePositionX);
-                float.TryParse(buffer[3], out firePositionY);
-                double.TryParse(buffer[4], out fireTime);
+                float.TryParse(buffer[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePositionX);
+                float.TryParse(buffer[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePositionY);
+                double.TryParse(buffer[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fireTime);
 
                 this.param1 = buffer[5];
                 this.param2 = buffer[6];
                 this.param3 = buffer[7];
 
-                float.TryParse(buffer[8], out firePower);
+                float.TryParse(buffer[8], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out firePower);
             }
         }
 
@@ -2037,13 +2038,13 @@ namespace Data
             string[] buffer = new string[10];
             buffer[0] = guid;
             buffer[1] = player.searchKey.ToString();
-            buffer[2] = firePositionX.ToString();
-            buffer[3] = firePositionY.ToString();
-            buffer[4] = fireTime.ToString();
+            buffer[2] = firePositionX.ToString(CultureInfo.InvariantCulture);
+            buffer[3] = firePositionY.ToString(CultureInfo.InvariantCulture);
+            buffer[4] = fireTime.ToString(CultureInfo.InvariantCulture);
             buffer[5] = param1;
             buffer[6] = param2;
             buffer[7] = param3;
-            buffer[8] = firePower.ToString();
+            buffer[8] = firePower.ToString(CultureInfo.InvariantCulture);
             buffer[9] = Common.CharacterEnum2CharacterId(player.currentCharacter.characterId).ToString();
             return string.Join("#", buffer);
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using MiniJSON;
@@ -102,7 +103,7 @@ public class GamePlayHandler  : PhotonBase{
 	}
 
 	public void SendAiFinish(Data.Player player){
-		RpcSend(PhotonBase.PackageType.RACE_COMPLETE,player.searchKey+"|"+match.gameStartTime.GetTimeSpanFromNow().TotalMilliseconds,true);
+		RpcSend(PhotonBase.PackageType.RACE_COMPLETE,player.searchKey+"|"+match.gameStartTime.GetTimeSpanFromNow().TotalMilliseconds.ToString(CultureInfo.InvariantCulture),true);
 	}
 
 	void RunSyncPackage(Data.Player sender,string syncPackageCollection){

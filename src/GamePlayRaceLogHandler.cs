@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using MiniJSON;
@@ -31,7 +32,7 @@ public class GamePlayRaceLogHandler  : PhotonBase{
 					float finishTime = 0;
 					
 					Debug.LogError("100 > " + message);
-					if(int.TryParse(data[0],out searchKeyTarget) && float.TryParse(data[1],out finishTime)){
+					if(int.TryParse(data[0],out searchKeyTarget) && float.TryParse(data[1],NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out finishTime)){
 						Data.Player targetPlayer = match.GetPlayerBySearchKey(searchKeyTarget);
 						Data.Player senderPlayer = sender != null ? match.GetPlayerByPhotonId(sender.ID) : null;
 						if(targetPlayer != null && senderPlayer != null && (senderPlayer.searchKey == targetPlayer.searchKey || (senderPlayer.isMasterClient && targetPlayer.isAI))){
@@ -95,7 +96,7 @@ public class GamePlayRaceLogHandler  : PhotonBase{
 	}
 
 	public void SendAiFinish(Data.Player player,double totalTime){
-		RpcSend(PhotonBase.PackageType.RACE_COMPLETE,player.searchKey+"|"+totalTime,true);
+		RpcSend(PhotonBase.PackageType.RACE_COMPLETE,player.searchKey+"|"+totalTime.ToString(CultureInfo.InvariantCulture),true);
 	}
 
 	void SendAIPredictionResult(){

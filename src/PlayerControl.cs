@@ -1,6 +1,7 @@
 using Data;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class EventPackage {
     public Player player;
@@ -35,13 +36,13 @@ public class EventPackage {
                 }
             }
 
-            if (!Double.TryParse(theEvents[1], out packageTime)) {
+            if (!Double.TryParse(theEvents[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out packageTime)) {
                 packageTime = PhotonNetwork.time;
             }
 
             float px = 0;
             float py = 0;
-            if (Single.TryParse(theEvents[2], out px) && Single.TryParse(theEvents[3], out py)) {
+            if (Single.TryParse(theEvents[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out px) && Single.TryParse(theEvents[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out py)) {
                 position = new Vector3(px, py, 0);
             } else {
                 position = new Vector3(0, 0, 0);
@@ -117,9 +118,9 @@ public class EventPackage {
     public string GetPackage() {
         string[] package = new string[6];
         package[0] = player.searchKey.ToString();
-        package[1] = packageTime.ToString();
-        package[2] = position.x.ToString();
-        package[3] = position.y.ToString();
+        package[1] = packageTime.ToString(CultureInfo.InvariantCulture);
+        package[2] = position.x.ToString(CultureInfo.InvariantCulture);
+        package[3] = position.y.ToString(CultureInfo.InvariantCulture);
         package[4] = ((int)eventType).ToString();
 
         switch (eventType) {
@@ -170,13 +171,13 @@ public class SyncPackage {
                 player = Match.GetCurrentMatch().GetPlayerBySearchKey(sk);
             }
 
-            if (!Double.TryParse(theEvents[1], out packageTime)) {
+            if (!Double.TryParse(theEvents[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out packageTime)) {
                 packageTime = PhotonNetwork.time;
             }
 
             float px = 0;
             float py = 0;
-            if (Single.TryParse(theEvents[2], out px) && Single.TryParse(theEvents[3], out py)) {
+            if (Single.TryParse(theEvents[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out px) && Single.TryParse(theEvents[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out py)) {
                 position = new Vector3(px, py, 0);
             } else {
                 position = new Vector3(0, 0, 0);
@@ -216,9 +217,9 @@ public class SyncPackage {
     public string GetPackage() {
         string[] package = new string[7];
         package[0] = player.searchKey.ToString();
-        package[1] = packageTime.ToString();
-        package[2] = position.x.ToString();
-        package[3] = position.y.ToString();
+        package[1] = packageTime.ToString(CultureInfo.InvariantCulture);
+        package[2] = position.x.ToString(CultureInfo.InvariantCulture);
+        package[3] = position.y.ToString(CultureInfo.InvariantCulture);
         package[4] = characterDataPackage;
         package[5] = ((int)currentActionManageType).ToString();
         package[6] = player.characterData.collectedCoins.ToString();

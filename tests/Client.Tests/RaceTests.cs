@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -128,6 +129,32 @@ namespace Client.Tests
 			// First: the game server gives 100 exp, a level up, which the result shows.
 			Assert.Equal(new[] { 100, 300 }, new[] { match.logHandler.expAdd, match.logHandler.coinAdd });
 			RunUntil(() => Label("@ui.levelup.description01#@level#2#") != null);
+		}
+
+		[Fact]
+		public void RaceStateWrittenWithOneDecimalSeparatorIsReadTheSameWithAnother()
+		{
+			RoomServer.raceSeconds = -1f;
+			ToRace("alice");
+			CharacterData sent = match.me.characterData;
+			sent.itemShield.ExtendTime(2.5f);
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				string package = new SyncPackage(match.me.playerControl).GetPackage();
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				var received = new SyncPackage(package);
+				CharacterData other = match.players.First(p => p.isAI).characterData;
+				other.SetPackage(received.characterDataPackage);
+				Assert.Equal(PhotonNetwork.time, received.packageTime, 6);
+				Assert.Equal(sent.itemShield.endTime, other.itemShield.endTime, 6);
+				Assert.Equal(sent.GetPackage().Split(':')[0], other.GetPackage().Split(':')[0]);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the game's room server behind the PUN client: rooms, presence and the race protocol, in memory in this process.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -143,7 +144,7 @@ public static class RoomServer
             race.finishes[searchKey] = ms;
             var human = race.humans.Find(p => p.name == searchKey.ToString() && p.room == room);
             // An AI's finish is told as its driver, the master client, tells it.
-            Send(room, human ?? room.master, RACE_COMPLETE, searchKey + "|" + ms, null);
+            Send(room, human ?? room.master, RACE_COMPLETE, searchKey + "|" + ms.ToString(CultureInfo.InvariantCulture), null);
             if (human == null)
                 return;
             int rank = 1 + race.finishes.Count(f => f.Key != searchKey && f.Value < ms);
@@ -244,7 +245,7 @@ public static class RoomServer
             case RACE_COMPLETE:
                 double ms;
                 parts = (message ?? string.Empty).Split('|');
-                if (race != null && parts.Length == 2 && int.TryParse(parts[0], out key) && double.TryParse(parts[1], out ms) && !race.finishes.ContainsKey(key))
+                if (race != null && parts.Length == 2 && int.TryParse(parts[0], out key) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out ms) && !race.finishes.ContainsKey(key))
                     race.finishes[key] = ms;
                 break;
         }
