@@ -66,6 +66,19 @@ public class Landing_ProgressPanel : UIComponent
 	{
 		descriptionLabel.SetText(description).Commit();
 		progress = Mathf.Clamp(progress, 0f, 1f);
+		System.Action complete = () => {
+			if (onComplete != null)
+			{
+				if (delayComplete > 0f)
+				{
+					Common.RunDelayAction(onComplete, delayComplete);
+				}
+				else
+				{
+					onComplete();
+				}
+			}
+		};
 		// When progress does not change, no tween runs and onComplete is called without one.
 		if (progress != current)
 		{
@@ -81,31 +94,12 @@ public class Landing_ProgressPanel : UIComponent
 					progressForegroundSprite.dimensions = new Vector2(progressWidth * x, progressHeight);
 					progressForegroundSprite.color = GetProgressForegroundColor(x);
 				},
-				() => {
-					if (onComplete != null)
-					{
-						if (delayComplete > 0f)
-						{
-							Common.RunDelayAction(onComplete, delayComplete);
-						}
-						else
-						{
-							onComplete();
-						}
-					}
-				}
+				complete
 			);
 		}
-		else if (onComplete != null)
+		else
 		{
-			if (delayComplete > 0f)
-			{
-				Common.RunDelayAction(onComplete, delayComplete);
-			}
-			else
-			{
-				onComplete();
-			}
+			complete();
 		}
 	}
 
