@@ -211,32 +211,27 @@ public class ScrollArea : UIComponent {
 		}
 		if (onUpdate != null) onUpdate(offset);
 		if (scrollBarY != null) {
-			// Bar length is the visible fraction shortened by overscroll, e.g. 0.4 with 0.1
-			// overshoot gives 0.3, floored at 0.
-			var size = scrollArea_Button.boxCollider.size.y / contentSize.y;
-			var sizeOffset = 0f;
-			if (offset.y > 0) {
-				sizeOffset = offset.y;
-				size -= sizeOffset;
-			} else if(offset.y < -maxHeight){
-				sizeOffset = offset.y - (-maxHeight);
-				size -= Mathf.Abs(sizeOffset);
-			}
-			// Bar position is kept within 0..1 even while overscrolled.
-			var offsetY = Mathf.Abs(Mathf.Clamp(offset.y, -1, 0));
-			var sizeY = Mathf.Max(size, 0);
-			scrollBarY.OnUpdate(offsetY, sizeY);
+			UpdateScrollBar(scrollBarY, offset.y, scrollArea_Button.boxCollider.size.y / contentSize.y, maxHeight);
 		}
 		if (scrollBarX != null) {
-			var sizeXRaw = scrollArea_Button.boxCollider.size.x / contentSize.x;
-			if (offset.x > 0) {
-				sizeXRaw -= offset.x;
-			} else if (offset.x < -maxWidth) {
-				sizeXRaw -= Mathf.Abs(offset.x - (-maxWidth));
-			}
-			var offsetX = Mathf.Abs(Mathf.Clamp(offset.x, -1, 0));
-			var sizeX = Mathf.Max(sizeXRaw, 0);
-			scrollBarX.OnUpdate(offsetX, sizeX);
+			UpdateScrollBar(scrollBarX, offset.x, scrollArea_Button.boxCollider.size.x / contentSize.x, maxWidth);
 		}
+	}
+
+	/// <summary>
+	/// One axis's bar. Bar length is the visible fraction shortened by overscroll, e.g. 0.4 with
+	/// 0.1 overshoot gives 0.3, floored at 0.
+	/// </summary>
+	private void UpdateScrollBar(ScrollBar scrollBar, float offset, float size, float max) {
+		var sizeOffset = 0f;
+		if (offset > 0) {
+			sizeOffset = offset;
+			size -= sizeOffset;
+		} else if(offset < -max){
+			sizeOffset = offset - (-max);
+			size -= Mathf.Abs(sizeOffset);
+		}
+		// Bar position is kept within 0..1 even while overscrolled.
+		scrollBar.OnUpdate(Mathf.Abs(Mathf.Clamp(offset, -1, 0)), Mathf.Max(size, 0));
 	}
 }
