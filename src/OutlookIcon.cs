@@ -108,6 +108,8 @@ public class OutlookIcon : Button {
 
 	private void SetupStatus() {
 		statusSprite.renderer.enabled = (status != Status.NORMAL);
+		// Re-tints the overlay for the new status, keeping the colour last given (held by the background).
+		statusBackgroundSprite.color = statusBackgroundColor*backgroundSprite.color;
 
 		switch (status) {
 			case Status.USING: statusSprite.SetSprite("outlookIconUsed");break;

@@ -42,6 +42,11 @@ namespace Client.Tests
 			Tap("@dialog.outlook.unlock.action");
 			RunUntil(() => User.currentCharacter.IsUsingOutlook(103));
 			Assert.Equal(coins - 3000, User.gameCoin.coin);
+			Host.Run(1f);
+			// The worn part's overlay is tinted for USING, the part it replaced no longer is.
+			var icons = Host.Objects.Select(o => o.GetComponent<OutlookIcon>()).Where(i => i != null && i.isEnable && i.partData != null && i.gameObject.activeInHierarchy).ToList();
+			Assert.Equal(0.2f, icons.Single(i => i.partData.id == 103).statusBackgroundSprite.color.a, 3);
+			Assert.All(icons.Where(i => i.status == OutlookIcon.Status.NORMAL), i => Assert.Equal(0f, i.statusBackgroundSprite.color.a, 3));
 
 			TouchManager.Tap(Host.Objects.Select(o => o.GetComponent<OutlookTypeIcon>())
 				.First(i => i != null && i.gameObject.activeInHierarchy && i.iconSprite.spriteName == "outlookTypeNone"));
