@@ -112,7 +112,7 @@ public class TeamJoinHandler : PhotonBase
                 JoinCancelAndQuit(FailType.FULL);
                 break;
             case RoomStatus.LEFT:
-                JoinCancelAndQuit(FailType.NETWORK_ERROR);
+                // JoinRoom left the old room itself and has already scheduled its retry.
                 break;
         }
     }

@@ -219,8 +219,10 @@ namespace Client.Tests
 			Assert.StartsWith(bob.name + ",", (string)PhotonNetwork.room.customProperties["invitation"]);
 		}
 
-		[Fact]
-		public void AFriendsInvitationPopsUpAndLeadsIntoTheFriendsRoom()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AFriendsInvitationPopsUpAndLeadsIntoTheFriendsRoom(bool stillInAnOldRoom)
 		{
 			RegisterGuest("alice");
 			PhotonPlayer bob = OnlineFriend("bob");
@@ -233,6 +235,8 @@ namespace Client.Tests
 			Tap("_lobbyButton");
 			RunUntil(() => Program.Find("acceptButton") != null);
 			Host.Run(1f);
+			if (stillInAnOldRoom)
+				RoomServer.CreateRoom(PhotonNetwork.player, "old", new RoomOptions { maxPlayers = 4 });
 			Tap("acceptButton");
 			RunUntil(() => ViewController.currentViewIndex == ViewIndex.TEAMMATCH);
 			Assert.Equal("bob's room", PhotonNetwork.room.name);
