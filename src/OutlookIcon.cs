@@ -108,8 +108,8 @@ public class OutlookIcon : Button {
 
 	private void SetupStatus() {
 		statusSprite.renderer.enabled = (status != Status.NORMAL);
-		// Re-tints the overlay for the new status, keeping the colour last given (held by the background).
-		statusBackgroundSprite.color = statusBackgroundColor*backgroundSprite.color;
+		// Re-applies the colour last given (held by the background), so the overlay takes the new status's tint.
+		color = backgroundSprite.color;
 
 		switch (status) {
 			case Status.USING: statusSprite.SetSprite("outlookIconUsed");break;
