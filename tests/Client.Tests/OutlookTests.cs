@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,9 +20,15 @@ namespace Client.Tests
 		/// <summary>Touches a part in the grid (first touch previews it, a second wears an owned one).</summary>
 		static void TapPart(int outlookId)
 		{
-			TouchManager.Tap(Host.Objects.Select(o => o.GetComponent<OutlookIcon>())
-				.First(i => i != null && i.isEnable && i.partData != null && i.partData.id == outlookId && i.gameObject.activeInHierarchy));
+			TouchManager.Tap(GridIcons().First(i => i.partData.id == outlookId));
 			Host.Run(1f);
+		}
+
+		/// <summary>The parts shown in the grid.</summary>
+		static List<OutlookIcon> GridIcons()
+		{
+			return Host.Objects.Select(o => o.GetComponent<OutlookIcon>())
+				.Where(i => i != null && i.isEnable && i.partData != null && i.gameObject.activeInHierarchy).ToList();
 		}
 
 		static bool Shows(string model)
@@ -44,7 +51,7 @@ namespace Client.Tests
 			Assert.Equal(coins - 3000, User.gameCoin.coin);
 			Host.Run(1f);
 			// The worn part's overlay is tinted for USING, the part it replaced no longer is.
-			var icons = Host.Objects.Select(o => o.GetComponent<OutlookIcon>()).Where(i => i != null && i.isEnable && i.partData != null && i.gameObject.activeInHierarchy).ToList();
+			var icons = GridIcons();
 			Assert.Equal(0.2f, icons.Single(i => i.partData.id == 103).statusBackgroundSprite.color.a, 3);
 			Assert.All(icons.Where(i => i.status == OutlookIcon.Status.NORMAL), i => Assert.Equal(0f, i.statusBackgroundSprite.color.a, 3));
 
